@@ -1,0 +1,61 @@
+using System.Security.Cryptography;
+using System.Runtime.CompilerServices;
+
+
+
+namespace TaltaBex
+{
+    #region Enums
+    public enum RoyalSaveOption
+    {
+        AskMeBeforeSave = 0,
+        AlwaysOverwriteFileOnSave = 1,
+        AlwaysMergeFileOnSave = 2,
+        /// <summary>
+        /// This is the only negative value. Code that treats save options as a 0-2 range must
+        /// handle -1.
+        /// </summary>
+        AlwaysThrowAwayMyChangesAndDoNotLetTheUserChangeThatSettingOnThisDocument = -1
+    }
+    public enum AutoMergeOptions
+    {
+        AlwaysAskToMergeFileAsSoonAsItHasChangedOutsideRoyalTS = 0,
+        AutomaticallyMergeFileAsSoonAsItHasChangedOutsideOfRoyalTS = 1,
+        AlwaysÌgnoreChangesOutsideOfRoyalTS = 2
+    }
+    public enum Scope
+    {
+        Connections_Workspace,
+		Connections_Favorites,
+        Credentials,
+        Tasks,
+        /// <summary>
+        /// Count must stay last, so that its value of 4 equals the number of scopes before it.
+        /// </summary>
+        Count
+    }
+    public enum PermissionGroupType
+    {
+        UserAccess = 85,
+        AdminAccess = 65,
+        DeniedAccess = 68
+    }
+    /// <summary>
+    /// These three enums use the same numbers for matching levels, so casting between them keeps
+    /// the meaning. The values are not contiguous.
+    /// </summary>
+    public enum UserPermission
+    {
+        UserLevel = 85,
+        AdminLevel = 65,
+        Denied = 68
+    }
+    public enum UserPermissionLevel
+    {
+        User = 85,
+        Admin = 65,
+        RoyalAdmin = 82,
+        Deactivated = 68,
+    }
+    #endregion
+}

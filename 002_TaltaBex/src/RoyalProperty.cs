@@ -1,0 +1,601 @@
+using System;
+using System.Text;
+using System.Linq;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Globalization;
+
+namespace TaltaBex
+{
+	/// <summary>
+	/// Basic class for a RoyalProperty, a template for all other RoyalPropertyTypes
+	/// </summary>
+	/// <typeparam name="ValueType"></typeparam>
+	public class RoyalProperty<ValueType> : RoyalPropertyBase
+	{
+		#region Public Accessors
+
+		/// <summary>
+		/// Returns or sets the default value for the RoyalProperty
+		/// </summary>
+		public ValueType DefaultValue
+		{
+			// gets the DefaultValue
+			get
+			{
+				if (!this._defaultValueSet)
+				{
+					return default(ValueType);
+				}
+				else
+				{
+					return this._defaultValue;
+				}
+			}
+
+			// sets the DefaultValue
+			set
+			{
+				// Assigning the default overwrites the current in-memory value, so it should only
+				// be set during initialization.
+				this._defaultValueSet = true;
+				this._defaultValue = value;
+				this._value = value;
+			}
+		}
+
+		#endregion
+
+
+		#region Protected Methods
+
+		/// <summary>
+		/// Helper function for translating the a string into a ValueType
+		/// When adding new ValueTypes, you need to add their decoding here, too.
+		/// </summary>
+		protected ValueType DecodeKVString(string kvString)
+		{
+			try
+			{
+				// Dispatch uses the runtime type of _value, so a reference type with no default
+				// set (null _value) throws here and the call fails.
+				switch (this._value.GetType().ToString())
+				{
+					case "System.Double":
+						if (kvString == string.Empty)
+						{
+							// Empty text decodes to NullNumber (0), so an empty string and "0"
+							// read back the same.
+							return (ValueType)((object)NullNumber);
+						}
+						return (ValueType)((object)double.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+					case "System.Single":
+						if (kvString == string.Empty)
+						{
+							return (ValueType)((object)NullNumber);
+						}
+						return (ValueType)((object)float.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+					case "System.Decimal":
+						if (kvString == string.Empty)
+						{
+							return (ValueType)((object)NullNumber);
+						}
+						return (ValueType)((object)decimal.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+					case "System.Byte":
+						if (kvString == string.Empty)
+						{
+							return (ValueType)((object)NullNumber);
+						}
+						return (ValueType)((object)byte.Parse(kvString));
+					case "System.Int16":
+					case "System.Int32":
+					case "System.Int64":
+						if (kvString == string.Empty)
+						{
+							return (ValueType)((object)NullNumber);
+						}
+						// Int16 and Int64 are parsed as int, so values outside the Int32 range
+						// throw.
+						return (ValueType)((object)int.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+					case "System.Guid":
+						if (kvString == string.Empty)
+						{
+							return (ValueType)((object)Guid.Empty);
+						}
+						return (ValueType)((object)new Guid(kvString));
+					case "System.String":
+						return (ValueType)((object)kvString);
+					case "System.DateTime":
+						if (kvString == string.Empty)
+						{
+							return (ValueType)((object)NullDate);
+						}
+						return (ValueType)((object)DateTime.Parse(kvString, CultureInfo.InvariantCulture));
+					case "System.Boolean":
+						// Anything other than "true" in any letter case decodes as false,
+						// including an empty string.
+						return (ValueType)((kvString.ToLower() == "true") ? (object)true : ((object)false));
+					case "System.String[]":
+						return (ValueType)((object)DecodeStringToStringArray(kvString));
+					case "System.Byte[]":
+						return (ValueType)((object)DecodeStringToByteArray(kvString));
+					case "TaltaBex.RoyalStore+SortArgument":
+						return (ValueType)((object)new RoyalStore.SortArgument(kvString));
+					default:
+						if (this._value.GetType().IsEnum)
+						{
+							try
+							{
+								// A name or number that Enum.Parse rejects falls through to the
+								// exception below.
+								return (ValueType)Enum.Parse(this._value.GetType(), kvString);
+							}
+							catch (Exception)
+							{
+							}
+						}
+						throw new Exception(string.Format("Yet unhandled type found {0}", this._value.GetType().ToString()));
+				}
+			}
+			catch (Exception z)
+			{
+				throw z;
+			}
+		}
+
+		private string TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(string kvString)
+		{
+			// Replaces a leading U+2212 minus sign with an ASCII '-' so numeric parsing accepts
+			// it; other characters are left alone.
+			if ((!String.IsNullOrWhiteSpace(kvString)) && (kvString.Length >= 1) && (kvString[0] == (char)0x2212))
+			{
+				char[] charArray = kvString.ToCharArray();
+				charArray[0] = '-';
+				return new String(charArray);
+			}
+
+			return kvString;
+		}
+
+		/// <summary>
+		/// Check a if a string contains a valid kvString for the ValueType of
+		/// the property.
+		/// </summary>
+		public override bool CheckIfStringIsValidValue(string value)
+		{
+			// A value is valid exactly when DecodeKVString would not throw for the current value
+			// type.
+			try
+			{
+				DecodeKVString(value);
+			}
+			catch
+			{
+				return false;
+			}
+
+			return true;
+		}
+
+
+		/// <summary>
+		/// Helper function for translating the value of the property into a string 
+		/// which will be saved in the KVPairs of the RoyalObject
+		/// </summary>
+		private string ConvertValueToString(ValueType value)
+		{
+			if (value == null)
+			{
+				return string.Empty;
+			}
+
+			switch (value.GetType().ToString())
+			{
+				case "System.Single":
+					return value.ToString();
+				case "System.Double":
+					return value.ToString();
+				case "System.Decimal":
+					return value.ToString();
+				case "System.Int16":
+					return value.ToString();
+				case "System.Int32":
+					return value.ToString();
+				case "System.Int64":
+					return value.ToString();
+				case "System.Byte":
+					return value.ToString();
+				case "System.Guid":
+					return value.ToString();
+				case "System.String":
+					return (string)(object)value;
+				case "System.DateTime":
+					DateTime time = (DateTime)(object)value;
+					return time.ToString(CultureInfo.InvariantCulture);
+				case "System.Boolean":
+					return value.ToString();
+				case "System.String[]":
+					return EncodeStringArrayToString((string[])(object)value);
+				case "System.Byte[]":
+					return EncodeByteArrayToString((byte[])(object)value);
+				case "TaltaBex.RoyalStore+SortArgument":
+					return ((RoyalStore.SortArgument)(object)value).ToString();
+				default:
+					if (value.GetType().IsEnum)
+					{
+						try
+						{
+							// Enums are stored as their integer value, while decoding accepts the
+							// integer or the name through Enum.Parse.
+							return ((int)(object)value).ToString();
+						}
+						catch (Exception)
+						{
+						}
+					}
+					throw new Exception(string.Format("Yet unhandled type found {0}", this._value.GetType().ToString()));            
+			}      
+		}
+		
+		/// <summary>
+		/// Encodes a string Array to a kv string
+		/// </summary>
+		/// <param name="sa"></param>
+		/// <returns></returns>
+		private string EncodeStringArrayToString(string[] sa)
+		{
+			// Each element adds its length plus 3 for the "};{" separator, for example {"ab","c"}
+			// gives 2+3+1+3 = 9.
+			int capacity = 0;
+			foreach (string s in sa)
+			{
+				capacity += s.Length;
+				capacity += 3;
+			}
+
+			StringBuilder stringBuilder = new StringBuilder(capacity);
+			stringBuilder.Append("{");
+			foreach (string x in sa)
+			{
+				// Length is 1 only right after the opening brace, so the separator goes before
+				// every element but the first.
+				if (stringBuilder.Length != 1)
+				{
+					stringBuilder.Append("};{");
+				}
+
+				// Backslashes are escaped before braces so that the escape added for '{' is not
+				// doubled.
+				stringBuilder.Append(x.Replace("\\", "\\\\").Replace("{", "\\{"));
+            }
+
+			// Always true because of the opening brace: {"a","b"} encodes as "{a};{b}" and an
+			// empty array as "{}".
+			if (stringBuilder.Length != 0)
+			{
+				stringBuilder.Append("}");
+			}
+
+			return stringBuilder.ToString();
+		}
+		
+		/// <summary>
+		/// Decodes a kv string to a string[]
+		/// </summary>
+		/// <param name="s"></param>
+		/// <returns></returns>
+		private string[] DecodeStringToStringArray(string s)
+		{
+			if (s == null)
+			{
+				return null;
+			}
+			else if (s.Length < 2)
+			{
+				// Strings shorter than 2 characters, including an empty one, decode to null rather
+				// than an empty array.
+				return null;
+			}
+			else
+			{
+				// Strips the outer braces; "{}" then decodes to one empty element, not to an empty
+				// array.
+				s = s.Substring(1, s.Length - 2);
+				string[] sa = s.Split(new string[] { "};{" }, StringSplitOptions.None);
+
+				for (int i = 0; i < sa.Length; i++)
+				{
+					sa[i] = sa[i].Replace("\\{", "{").Replace("\\\\", "\\");
+				}
+				return sa;
+			}
+		}
+
+		/// <summary>
+		/// Encodes a byte[] to a kv string
+		/// </summary>
+		/// <param name="ba"></param>
+		/// <returns></returns>
+		private string EncodeByteArrayToString(byte[] ba)
+		{
+			StringBuilder stringBuilder = new StringBuilder(ba.Length * 4);
+			for (int i = 0; i < ba.Length; i++)
+			{
+				if (stringBuilder.Length != 0)
+				{
+					stringBuilder.Append(";");
+				}
+
+				stringBuilder.Append(ba[i].ToString());
+            }
+
+			return stringBuilder.ToString();
+		}
+		
+		/// <summary>
+		/// Decodes a kv string to a byte[]
+		/// </summary>
+		/// <param name="s"></param>
+		/// <returns></returns>
+		private byte[] DecodeStringToByteArray(string s)
+		{
+			string[] sa = s.Split(new Char[] { ';' });
+			byte[] ba = new byte[sa.Length];
+            for (int i = 0; i < ba.Length; i++)
+			{
+				try
+				{
+					// Entries that do not parse are stored as 0; values 256 and above wrap when
+					// cast to byte.
+					ba[i] = (byte)int.Parse(sa[i]);
+				}
+				catch (Exception)
+				{
+					ba[i] = 0;
+				}
+			}
+			return ba;
+		}
+		#endregion
+
+		#region Public Accessors for the Property
+		/// <summary>
+		/// Retuns a string if there's a value set locally, or if InheritFromParent is true if there's 
+		/// value set by the parent
+		/// </summary>
+		public override string IsThereAValue
+		{
+			get
+			{
+				// With inheritance active the answer comes from the parent, ignoring any locally
+				// stored value.
+				if (this.InheritFromParent && this._hostingObject.ParentID != Guid.Empty)
+				{
+					return this._hostingObject.GetParent().GetPropertyIsThereAValueByName(_propertyInfo.Name);
+				}
+				else if (this._hostingObject.KeyValueStoreContainsKey(_propertyInfo.Name) && (this._hostingObject.KeyValueStoreGet(_propertyInfo.Name).Length > 0))
+				{
+					return "Yes";
+				}
+				else
+				{
+					return "No";
+				}
+			}
+		}
+
+		/// <summary>
+		/// The Value Property which can be accessed includes the InheritFromParent logic.
+		/// </summary>
+		public virtual ValueType Value
+		{
+			get
+			{
+				// In normal mode the result is cached in _value after the first read; temporary
+				// mode reads the temporary store on every access.
+				if (!this._hostingObject.TemporaryMode)
+				{
+					GetValueInKVStoreDefault();
+					return this._value;
+				}
+				else
+				{
+					//Temporary mode
+					ValueType result = default(ValueType);
+					if (this.InheritFromParent)
+					{
+						if (this._hostingObject.TemporaryKeyValueStore.ContainsKey(_propertyInfo.Name))
+						{
+							result = DecodeKVString(this._hostingObject.TemporaryKeyValueStore[_propertyInfo.Name]);
+						}
+						else if (this._hostingObject.ParentID != System.Guid.Empty)
+						{
+							// With inheritance in temporary mode, a temporary override still beats
+							// the parent's value.
+							result = DecodeKVString(this._hostingObject.GetParent().GetPropertyValueByName(_propertyInfo.Name));
+						}
+					}
+					else if (this._hostingObject.TemporaryKeyValueStore.ContainsKey(_propertyInfo.Name))
+					{
+						result = DecodeKVString(this._hostingObject.TemporaryKeyValueStore[_propertyInfo.Name]);
+					}
+					else
+					{
+						GetValueInKVStoreDefault();
+						result = this._value;
+					}
+					return result;
+				}
+			}
+
+			set
+			{
+				if (!this._hostingObject.TemporaryMode)
+				{
+					// Unchanged values are not written back, so IsModified and the Modified
+					// timestamp stay as they are.
+					if (!this._isInitialized || (this._value == null || !this._value.Equals(value)))
+					{
+						string stringValue = ConvertValueToString(value);
+						StoreValueInKVStore(stringValue);
+						this._value = value;
+					}
+				}
+				else
+				{
+					string stringValue = ConvertValueToString(value);
+					// Temporary writes only touch the temporary store; the stored value and the
+					// modified flag are unchanged.
+					this._hostingObject.TemporaryKeyValueStore[_propertyInfo.Name] = stringValue;
+				}
+			}
+		}
+
+		private void GetValueInKVStoreDefault()
+		{
+			if (this._hostingObject == null || this._propertyInfo == null)
+				return;
+
+			if (!this._isInitialized)
+			{
+				if (this._hostingObject.KeyValueStoreContainsKey(_propertyInfo.Name))
+				{
+					this._value = DecodeKVString(this._hostingObject.KeyValueStoreGet(_propertyInfo.Name));
+				}
+				else
+				{
+					this._value = this.DefaultValue;
+				}
+				this._isInitialized = true;
+			}
+
+			// The parent's value is decoded on every read while inheritance is on, replacing the
+			// cached local value.
+			if (this.InheritFromParent)
+			{
+				RoyalFolder parentFolder = this._hostingObject.GetParent();
+				if (this._hostingObject.ParentID != System.Guid.Empty && parentFolder != null)
+				{
+					this._value = DecodeKVString(parentFolder.GetPropertyValueByName(_propertyInfo.Name));
+				}
+			}
+		}
+
+		private void StoreValueInKVStore(string stringValue)
+		{
+			this._hostingObject.KeyValueStoreSet(_propertyInfo.Name, stringValue);
+			// A value is modified when it differs from the last saved value or has never been
+			// saved.
+			if (this._hostingObject.LastSavedKeyValueStore.ContainsKey(_propertyInfo.Name))
+			{
+				if (stringValue != this._hostingObject.LastSavedKeyValueStore[_propertyInfo.Name])
+				{
+					this._isModified = true;
+				}
+				else
+				{
+					this._isModified = false;
+				}
+			}
+			else
+			{
+				this._isModified = true;
+			}
+
+			// Update Modified Date & Time - skip updating it for the property "Modified" and "IsExpanded"
+			if (this.Name != "Modified" && this.Name != "IsExpanded")
+			{
+				// Skipping "Modified" prevents this write from recursing into itself through the
+				// Modified property.
+				this._hostingObject.Modified = DateTime.Now;
+			}
+		}
+
+		public bool InheritFromParent
+		{
+			get
+			{
+				if (this._inheritFromParent == null)
+				{
+					return false;
+				}
+				return this._inheritFromParent.Value;
+			}
+
+			set
+			{
+				// Properties created without an inherit property ignore this setter, and the
+				// getter keeps returning false.
+				if (this._inheritFromParent != null)
+				{
+					this._inheritFromParent.Value = value;
+				}
+			}
+		}
+
+		#endregion
+
+
+		#region Private Members
+		private bool _defaultValueSet;
+		private ValueType _defaultValue;
+		private ValueType _value;
+		private RoyalProperty<bool> _inheritFromParent;
+		#endregion
+
+
+		#region Construction
+
+		/// <summary>
+		/// Simple Constructor of the Property with no InheritFromParent Property
+		/// </summary>
+		/// <param name="hostingObject"></param>
+		/// <param name="name"></param>
+		public RoyalProperty(RoyalBase hostingObject, string name, bool isCredential = false) : base(hostingObject, name, isCredential)
+		{
+			this._defaultValueSet = false;
+		}
+
+
+		/// <summary>
+		/// Constructor of the Property with a specified Boolean Property for the InheritFromParent functionality
+		/// </summary>
+		/// <param name="hostingObject"></param>
+		/// <param name="name"></param>
+		/// <param name="inheritformParentProperty"></param>
+		public RoyalProperty(RoyalBase hostingObject, string name, RoyalProperty<bool> inheritformParentProperty, bool isCredential = false) : base(hostingObject, name, isCredential)
+		{
+			this._defaultValueSet = false;
+			this._inheritFromParent = inheritformParentProperty;
+		}
+		#endregion
+
+		#region Public Methods
+
+		public override string GetKVStoreValue()
+		{
+			return ConvertValueToString(this.Value);
+		}
+
+		public override void ForcedSetKVStoreValue(string value)
+		{
+			this.StoreValueInKVStore(value);
+			// Writes whether or not the value changed, then forces the next read to decode the new
+			// string.
+			this._isInitialized = false;
+		}
+
+		public override void SetKVStoreValue(string value)
+		{
+			// This compares the encoded form of the cached value, so an equal string skips the
+			// store write and the modified-flag update.
+			if (!this._isInitialized || (this._value == null || ConvertValueToString(this._value) != value))
+			{
+				this.StoreValueInKVStore(value);
+			}
+
+			this._isInitialized = false;
+		}
+		#endregion
+	}
+}
