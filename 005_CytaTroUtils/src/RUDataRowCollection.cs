@@ -27,7 +27,7 @@ namespace CytaTro.Utils {
 		}
 
 		public void Add(params object[] values) {
-			Add(new RUDataRow(values, Table));
+			base.Add(new RUDataRow(values, Table));
 		}
 	}
 }
