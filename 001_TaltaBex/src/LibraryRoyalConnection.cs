@@ -2,8 +2,6 @@ using System;
 using System.Resources;
 using System.Security.Cryptography;
 
-
-
 namespace TaltaBex
 {
     #region RoyalConnection
@@ -39,6 +37,9 @@ namespace TaltaBex
         private RoyalProperty<int> _ExternalScreenMode;
         private RoyalProperty<bool> _MinimizeMainWindow;
         private RoyalProperty<bool> _FixedSize;
+        private RoyalProperty<bool> _IsConnectionTemplate;
+        private RoyalProperty<string> _PlugInWin;
+        private RoyalProperty<string> _PlugInOSX;
 
         #endregion
         #region Properties
@@ -183,6 +184,33 @@ namespace TaltaBex
             }
         }
 
+        public bool IsConnectionTemplate
+        {
+            get { return _IsConnectionTemplate.Value; }
+            set
+            {
+                _IsConnectionTemplate.Value = value;
+            }
+        }
+
+        public string PlugInWin
+        {
+            get { return _PlugInWin.Value; }
+            set
+            {
+                _PlugInWin.Value = value;
+            }
+        }
+
+        public string PlugInOSX
+        {
+            get { return _PlugInOSX.Value; }
+            set
+            {
+                _PlugInOSX.Value = value;
+            }
+        }
+
         #endregion
         #region Initialize Properties
         /// <summary>
@@ -282,6 +310,17 @@ namespace TaltaBex
             _FixedSize.DefaultValue = false;
             _FixedSize.IsHiddenProperty = true;
 
+            _IsConnectionTemplate = new RoyalProperty<bool>(this, "IsConnectionTemplate", false);
+            _IsConnectionTemplate.DefaultValue = false;
+            _IsConnectionTemplate.IsHiddenProperty = true;
+
+            _PlugInWin = new RoyalProperty<string>(this, "PlugInWin", false);
+            _PlugInWin.DefaultValue = string.Empty;
+            _PlugInWin.IsHiddenProperty = true;
+
+            _PlugInOSX = new RoyalProperty<string>(this, "PlugInOSX", false);
+            _PlugInOSX.DefaultValue = string.Empty;
+            _PlugInOSX.IsHiddenProperty = true;
         }
         #endregion
         #region Constructors

@@ -1,3 +1,5 @@
+using System;
+
 namespace TaltaBex
 {
     #region RoyalCommandTask
@@ -12,6 +14,11 @@ namespace TaltaBex
         private RoyalProperty<string> _CommandLine;
         private RoyalProperty<string> _Arguments;
         private RoyalProperty<string> _WorkingDirectory;
+        private RoyalProperty<int> _CredentialMode;
+        private RoyalProperty<string> _CredentialUsername;
+        private RoyalPasswordProperty _CredentialPassword;
+        private RoyalProperty<Guid> _CredentialId;
+        private RoyalProperty<string> _CredentialName;
         #endregion
 
         #region Constructors
@@ -84,6 +91,55 @@ namespace TaltaBex
                 _WorkingDirectory.Value = value;
             }
         }
+
+        /// <summary>
+        /// 2 uses CredentialUsername and CredentialPassword, 3 the credential with CredentialId,
+        /// 4 the credential named CredentialName, as CredentialMode on RoyalObject.
+        /// </summary>
+        public int CredentialMode
+        {
+            get { return _CredentialMode.Value; }
+            set
+            {
+                _CredentialMode.Value = value;
+            }
+        }
+
+        public string CredentialUsername
+        {
+            get { return _CredentialUsername.Value; }
+            set
+            {
+                _CredentialUsername.Value = value;
+            }
+        }
+
+        public string CredentialPassword
+        {
+            get { return _CredentialPassword.Value; }
+            set
+            {
+                _CredentialPassword.Value = value;
+            }
+        }
+
+        public Guid CredentialId
+        {
+            get { return _CredentialId.Value; }
+            set
+            {
+                _CredentialId.Value = value;
+            }
+        }
+
+        public string CredentialName
+        {
+            get { return _CredentialName.Value; }
+            set
+            {
+                _CredentialName.Value = value;
+            }
+        }
         #endregion
         #region Override Properties
         #endregion
@@ -111,6 +167,36 @@ namespace TaltaBex
             _WorkingDirectory.Category = "Command";
             _WorkingDirectory.FriendlyName = "Working Directory";
             _WorkingDirectory.SortOrder = 30;
+
+            _CredentialMode = new RoyalProperty<int>(this, "CredentialMode", false);
+            _CredentialMode.DefaultValue = 0;
+            _CredentialMode.Category = "Credential";
+            _CredentialMode.FriendlyName = "Credential Mode";
+            _CredentialMode.SortOrder = 10;
+
+            _CredentialUsername = new RoyalProperty<string>(this, "CredentialUsername", false);
+            _CredentialUsername.DefaultValue = string.Empty;
+            _CredentialUsername.Category = "Credential";
+            _CredentialUsername.FriendlyName = "User Name";
+            _CredentialUsername.SortOrder = 20;
+
+            _CredentialPassword = new RoyalPasswordProperty(this, "CredentialPassword");
+            _CredentialPassword.DefaultValue = string.Empty;
+            _CredentialPassword.Category = "Credential";
+            _CredentialPassword.FriendlyName = "Password";
+            _CredentialPassword.SortOrder = 30;
+
+            _CredentialId = new RoyalProperty<Guid>(this, "CredentialId", false);
+            _CredentialId.DefaultValue = Guid.Empty;
+            _CredentialId.Category = "Credential";
+            _CredentialId.FriendlyName = "Credential ID";
+            _CredentialId.SortOrder = 40;
+
+            _CredentialName = new RoyalProperty<string>(this, "CredentialName", false);
+            _CredentialName.DefaultValue = string.Empty;
+            _CredentialName.Category = "Credential";
+            _CredentialName.FriendlyName = "Credential Name";
+            _CredentialName.SortOrder = 50;
 
 
         }

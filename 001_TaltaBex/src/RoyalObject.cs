@@ -27,8 +27,10 @@ namespace TaltaBex
         private RoyalProperty<string> _CredentialName;
         private RoyalProperty<int> _CredentialMode;
         private RoyalProperty<string> _CredentialUsername;
-        private RoyalPasswordProperty _CredentialPassword;
+        protected RoyalPasswordProperty _CredentialPassword;
         private RoyalProperty<bool> _CredentialAutologon;
+        private RoyalProperty<string> _CredentialKeyFile;
+        private RoyalPasswordProperty _CredentialPassphrase;
 
         #region RoyalObject methods
 
@@ -329,6 +331,31 @@ namespace TaltaBex
             }
         }
 
+        public string CredentialKeyFile
+        {
+            get
+            {
+                return _CredentialKeyFile.Value;
+            }
+            set
+            {
+                _CredentialKeyFile.Value = value;
+            }
+        }
+
+        // PASSWORD
+        public string CredentialPassphrase
+        {
+            get
+            {
+                return _CredentialPassphrase.Value;
+            }
+            set
+            {
+                _CredentialPassphrase.Value = value;
+            }
+        }
+
         /// <summary>
         /// SortOrder sets the order within each category: FromParent 10, Name 20, Id 30, then the
         /// remaining options. Every property here is hidden. Each property after a FromParent flag
@@ -501,6 +528,24 @@ namespace TaltaBex
                 Category = "Credential",
                 FriendlyName = "Automatic Logon",
                 SortOrder = 70,
+                IsHiddenProperty = true
+            };
+
+            _CredentialKeyFile = new RoyalProperty<string>(this, "CredentialKeyFile", _CredentialFormParent, false)
+            {
+                DefaultValue = string.Empty,
+                Category = "Credential",
+                FriendlyName = "Private Key File",
+                SortOrder = 80,
+                IsHiddenProperty = true
+            };
+            // PASSWORD
+            _CredentialPassphrase = new RoyalPasswordProperty(this, "CredentialPassphrase", _CredentialFormParent)
+            {
+                DefaultValue = string.Empty,
+                Category = "Credential",
+                FriendlyName = "Passphrase",
+                SortOrder = 90,
                 IsHiddenProperty = true
             };
         }

@@ -5,19 +5,7 @@ namespace TaltaBex
     /// <summary>
     /// Holds a list of properties that is created empty here; nothing shown adds to it or reads it.
     /// </summary>
-    public class RoyalPropertyCollection
+    public partial class RoyalPropertyCollection
     {
-        private List<RoyalPropertyBase> Properties
-        {
-            get;
-            set;
-        }
-
-
-
-        public RoyalPropertyCollection()
-        {
-            Properties = new List<RoyalPropertyBase>();
-        }
     }
 }

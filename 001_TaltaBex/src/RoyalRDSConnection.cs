@@ -892,6 +892,10 @@ namespace TaltaBex
         public string ConnectTask { get; set; }
         public string UseDisconnectTaskFromParent { get; set; }
         public string DisconnectTask { get; set; }
+        public string IsDefault { get; set; }
+        public string IsTemplate { get; set; }
+        public string HasCustomIcon { get; set; }
+        public string Plugin { get; set; }
         public string CustomField1 { get; set; }
         public string CustomField2 { get; set; }
         public string CustomField3 { get; set; }

@@ -1,28 +1,9 @@
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 
-
-
 namespace TaltaBex
 {
     #region Enums
-    public enum RoyalSaveOption
-    {
-        AskMeBeforeSave = 0,
-        AlwaysOverwriteFileOnSave = 1,
-        AlwaysMergeFileOnSave = 2,
-        /// <summary>
-        /// This is the only negative value. Code that treats save options as a 0-2 range must
-        /// handle -1.
-        /// </summary>
-        AlwaysThrowAwayMyChangesAndDoNotLetTheUserChangeThatSettingOnThisDocument = -1
-    }
-    public enum AutoMergeOptions
-    {
-        AlwaysAskToMergeFileAsSoonAsItHasChangedOutsideRoyalTS = 0,
-        AutomaticallyMergeFileAsSoonAsItHasChangedOutsideOfRoyalTS = 1,
-        AlwaysÌgnoreChangesOutsideOfRoyalTS = 2
-    }
     public enum Scope
     {
         Connections_Workspace,

@@ -1,5 +1,4 @@
 using System;
-using TaltaBex.Model;
 
 namespace TaltaBex
 {

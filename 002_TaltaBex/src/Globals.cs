@@ -76,6 +76,18 @@ namespace TaltaBex
         AlwaysMergeFileOnSave = 2
     }
 
+    /// <summary>
+    /// The named values of the int CredentialMode of a connection (see GetEffectiveCredential).
+    /// </summary>
+    public static class CredentialModes
+    {
+        public const int None = 0;
+        public const int UseCredentialOfContextConnection = 1;
+        public const int DirectCredential = 2;
+        public const int PredefinedCredential = 3;
+        public const int UseWindowsCredential = 4;
+    }
+
     public enum Platforms
     {
         Windows,

@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace TaltaBex
 {
-	public class PropertyInfo
+	public partial class PropertyInfo
 	{
 		protected string _friendlyName;
 

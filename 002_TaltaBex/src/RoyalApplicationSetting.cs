@@ -1,4 +1,4 @@
-using RoyalUtilLibrary;
+using CytaTro.Utils;
 using System.Collections.Generic;
 
 namespace TaltaBex
@@ -8,7 +8,7 @@ namespace TaltaBex
     /// InitializeProperties and exposed through a pass-through property that reads and writes its
     /// Value.
     /// </summary>
-    public class RoyalApplicationSetting : RoyalBase
+    public partial class RoyalApplicationSetting : RoyalBase
     {
         /// <summary>
         /// The three name constants back the ObjectType overrides below. Changing ObjectTypeName
@@ -656,6 +656,16 @@ namespace TaltaBex
             // The default text begins with a space, " (Ad Hoc)". That space is part of the stored
             // value and is kept when the identifier is appended after other text.
             _AdHocIdentifierString = new RoyalProperty<string>(this, "AdHocIdentifierString", false) { DefaultValue = " (Ad Hoc)", Category = "User Interface", FriendlyName = "Ad Hoc Identifier String", SortOrder = 0, IsCommonField = false, IsHiddenProperty = true, SkipIsModifiedCheck = false };
+            _LoggingUseDatabaseLog = new RoyalProperty<bool>(this, "LoggingUseDatabaseLog") { DefaultValue = false, IsHiddenProperty = true };
+            _LoggingDBServer = new RoyalProperty<string>(this, "LoggingDBServer") { DefaultValue = string.Empty, IsHiddenProperty = true };
+            _LoggingDBName = new RoyalProperty<string>(this, "LoggingDBName") { DefaultValue = string.Empty, IsHiddenProperty = true };
+            _LoggingDBAuthentication = new RoyalProperty<int>(this, "LoggingDBAuthentication") { DefaultValue = 0, IsHiddenProperty = true };
+            _LoggingDBUsername = new RoyalProperty<string>(this, "LoggingDBUsername") { DefaultValue = string.Empty, IsHiddenProperty = true };
+            _LoggingDBPassword = new RoyalProperty<string>(this, "LoggingDBPassword") { DefaultValue = string.Empty, IsHiddenProperty = true };
+            _LoggingDBAdvancedSettings = new RoyalProperty<string>(this, "LoggingDBAdvancedSettings") { DefaultValue = string.Empty, IsHiddenProperty = true };
+            _DashboardRDSAutoSessionInfo = new RoyalProperty<bool>(this, "DashboardRDSAutoSessionInfo") { DefaultValue = true, IsHiddenProperty = true };
+            _DashboardRDSAutoHyperVInfo = new RoyalProperty<bool>(this, "DashboardRDSAutoHyperVInfo") { DefaultValue = true, IsHiddenProperty = true };
+            _DashboardWebShowPage = new RoyalProperty<bool>(this, "DashboardWebShowPage") { DefaultValue = true, IsHiddenProperty = true };
         }
         #endregion Methods ...
     }

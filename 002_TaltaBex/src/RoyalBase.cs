@@ -20,7 +20,7 @@ namespace TaltaBex
         private DallaRex _dallaRex;
 
         protected RoyalStore _royalStore = null;
-        private Dictionary<string, string> KeyValueStore = null;
+        public Dictionary<string, string> KeyValueStore = null;
 
         public Dictionary<string, string> LastSavedKeyValueStore = null;
         public Dictionary<string, string> TemporaryKeyValueStore = null;
@@ -178,12 +178,6 @@ namespace TaltaBex
             }
         }
 
-        public bool IsAdHoc
-        {
-            get;
-            set;
-        }
-
         public DateTime StartTime
         {
             get;
@@ -239,6 +233,19 @@ namespace TaltaBex
                 Category = "Miscellaneous",
                 FriendlyName = "Parent ID",
                 SortOrder = 20
+            };
+
+            _permissionGroups = new RoyalProperty<string>(this, "PermissionGroups", false)
+            { 
+                IsHiddenProperty = true
+            };
+
+            _isAdHoc = new RoyalProperty<bool>(this, "IsAdHoc", false)
+            {
+                DefaultValue = false,
+                Category = "Miscellaneous",
+                SortOrder = 99,
+                IsHiddenProperty = true
             };
 
 			// This must run after the dictionaries are allocated, because every RoyalProperty is

@@ -7,7 +7,7 @@ namespace TaltaBex
     /// Base for document items that hold configuration rather than connections. It cannot hold
     /// children, cannot be connected and cannot be sorted, but it can be edited.
     /// </summary>
-    public class RoyalConfigElement : RoyalBase
+    public partial class RoyalConfigElement : RoyalBase
     {
         #region Constants
 

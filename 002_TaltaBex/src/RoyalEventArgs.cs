@@ -7,7 +7,7 @@ namespace TaltaBex
     /// Event data shared by document events, progress reports and credential prompts; only the
     /// fields relevant to a given event are set.
     /// </summary>
-    public class RoyalEventArgs : EventArgs
+    public partial class RoyalEventArgs : EventArgs
     {
         private RoyalStore _RoyalStore = null;
         public RoyalStore RoyalStore

@@ -7,7 +7,7 @@ namespace TaltaBex
     /// <summary>
     /// The RoyalFolder is part of the roTS object model. It is a container for other objects.
     /// </summary>
-    public class RoyalFolder : RoyalObject
+    public partial class RoyalFolder : RoyalObject
     {
         #region Constructors and Constants
         private List<RoyalBase> _royalObjects;

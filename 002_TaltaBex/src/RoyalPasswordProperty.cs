@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace TaltaBex
 {
-	public class RoyalPasswordProperty : RoyalProperty<string>
+	public partial class RoyalPasswordProperty : RoyalProperty<string>
 	{	
 		#region Construction
 
@@ -13,8 +13,8 @@ namespace TaltaBex
 			this._propertyInfo.IsPasswordProperty = true;
 		}
 
-		public RoyalPasswordProperty(RoyalBase hostingObject, string name, RoyalProperty<bool> inheritformParentProperty)
-			: base(hostingObject, name, inheritformParentProperty, true)
+		public RoyalPasswordProperty(RoyalBase obj, string name, RoyalProperty<bool> parent)
+			: base(obj, name, parent, true)
 		{
 			this._propertyInfo.IsPasswordProperty = true;
 		}

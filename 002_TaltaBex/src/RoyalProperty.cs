@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using System.ComponentModel;
@@ -11,7 +12,7 @@ namespace TaltaBex
 	/// Basic class for a RoyalProperty, a template for all other RoyalPropertyTypes
 	/// </summary>
 	/// <typeparam name="ValueType"></typeparam>
-	public class RoyalProperty<ValueType> : RoyalPropertyBase
+	public partial class RoyalProperty<ValueType> : RoyalPropertyBase
 	{
 		#region Public Accessors
 
@@ -396,6 +397,20 @@ namespace TaltaBex
 				if (!this._hostingObject.TemporaryMode)
 				{
 					GetValueInKVStoreDefault();
+				// Replacements are applied in list order and the result overwrites the cached
+				// value, so later reads see the substituted text.
+				if( _hostingObject.VariableList != null && _value != null && _value.GetType().ToString() == "System.String")
+				{
+				    string valueAsString = (String)((object)_value);
+				    if(valueAsString.Contains('$'))
+				    {
+				        foreach( KeyValuePair<string,string> keyValuePair in _hostingObject.VariableList )
+				        {
+				            valueAsString = valueAsString.Replace(keyValuePair.Key,keyValuePair.Value);
+				        }  
+  				        _value = (ValueType)((object)valueAsString);
+				    }
+				}
 					return this._value;
 				}
 				else
@@ -567,6 +582,13 @@ namespace TaltaBex
 		{
 			this._defaultValueSet = false;
 			this._inheritFromParent = inheritformParentProperty;
+		}
+
+		/// <summary>
+		/// Answers the named arguments of the generated code; allowsNull is not used.
+		/// </summary>
+		public RoyalProperty(RoyalBase obj, string name, bool allowsNull, RoyalProperty<bool> parent = null) : this(obj, name, parent)
+		{
 		}
 		#endregion
 

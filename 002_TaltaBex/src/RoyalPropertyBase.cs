@@ -6,7 +6,7 @@ namespace TaltaBex
 	/// <summary>
 	/// RoyalPropertyBase - base class for the Properties of a RoyalObject
 	/// </summary>
-	public class RoyalPropertyBase {
+	public partial class RoyalPropertyBase {
 		#region Constants
 
 		/// <summary>

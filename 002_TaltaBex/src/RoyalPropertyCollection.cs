@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 
 namespace TaltaBex
 {
-	public class RoyalPropertyCollection
+	public partial class RoyalPropertyCollection
 	{
 		#region Private Accessors
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using CytaTro.Utils;
 
 
 namespace TaltaBex
@@ -73,6 +74,12 @@ namespace TaltaBex
             DefaultRoyalWindowsServicesConnection = null;
             DefaultRoyalHyperVConnection = null;
             DefaultRoyalWindowsProcessesConnection = null;
+            SelectedObjects = new List<RoyalBase>();
+            UndoStack = new List<UndoRedoEvent>();
+            RedoStack = new List<UndoRedoEvent>();
+            CurrentUndoRedoEvent = null;
+            Log = new RoyalLogStoreCompound();
+            LicenseManager = new RoyalLicenseManager();
         }
         #endregion
 
@@ -557,7 +564,7 @@ namespace TaltaBex
             if (dallaRex.SaveOption == RoyalSaveOption.AlwaysOverwriteFileOnSave)
                 return GetFileContentFromDocument(dallaRex, ProgressTypes.Merge, true);
 
-            if (dallaRex.SaveOption == RoyalSaveOption.AskForMergeAbortIfCanceled)
+            if (dallaRex.SaveOption == RoyalSaveOption.AskMeBeforeSave)
             {
                 RoyalEventArgs ea = new RoyalEventArgs(dallaRex);
                 RaiseMergeAtSave(ea);
@@ -783,6 +790,7 @@ namespace TaltaBex
                 document.Add(tasksFolder, credentialsFolder.ID, false, true);
             }
             SelectedDocument = document;
+            SelectedObjects = new List<RoyalBase>();
             document.IsInitialized = true;
         }
         #endregion
@@ -810,8 +818,14 @@ namespace TaltaBex
                 case "RoyalObject":
                     royalObject = new RoyalObject(this);
                     break;
+                case "RoyalLink":
+                    royalObject = CreateNewRoyalLink();
+                    break;
                 case "RoyalConnection":
                     royalObject = new RoyalConnection(this);
+                    break;
+                case "RoyalSQLConnection":
+                    royalObject = new RoyalSQLConnection(this);
                     break;
                 case "RoyalRDSConnection":
                     royalObject = CreateNewRoyalRDSConnection(fromDefaultSettings);
@@ -852,6 +866,9 @@ namespace TaltaBex
                 case "RoyalCommandTask":
                     royalObject = CreateNewRoyalCommandTask();
                     break;
+                case "RoyalSequenceTask":
+                    royalObject = CreateNewRoyalSequenceTask();
+                    break;
                 case "RoyalKeySequenceTask":
                     royalObject = CreateNewRoyalKeySequenceTask();
                     break;
@@ -866,6 +883,9 @@ namespace TaltaBex
                     break;
                 case "RoyalTrash":
                     royalObject = CreateNewRoyalTrash();
+                    break;
+                case "RoyalSmartFolder":
+                    royalObject = new RoyalSmartFolder(this);
                     break;
                 case "DallaRex":
                     royalObject = CreateNewDallaRex();
@@ -1416,6 +1436,23 @@ namespace TaltaBex
             ApplicationDocument.Add(AdHocFolder, Guid.Empty, false, true);
         }
 
+        /// <summary>
+        /// Returns the default setting object of type T in the application document, creating it in
+        /// the default settings folder when there is none.
+        /// </summary>
+        private T VerifyDefaultSettingObject<T>() where T : RoyalBase
+        {
+            T defaultObject = this.GetObjectList<T>(ObjectScopes.ExcludeTrashcan, ObjectSpecialUsages.DefaultSetting, ApplicationDocument).FirstOrDefault(o => o.IsDefaultSetting);
+            if (defaultObject == null)
+            {
+                defaultObject = (T)CreateNewRoyalObjectByName(typeof(T).RoyalObjectTypeName());
+                defaultObject.Name = defaultObject.ObjectTypeFull;
+                defaultObject.SpecialUsage = ObjectSpecialUsages.DefaultSetting;
+                DefaultRoyalFolder.Add(defaultObject, Guid.Empty, false, true);
+            }
+            return defaultObject;
+        }
+
         #endregion Private Methods (Objects)
 
         #region Public Methods (Queries)
@@ -1523,8 +1560,8 @@ namespace TaltaBex
         {
             // Matches on the plugin id for the current platform only. Objects of this type that
             // are not connections would fail this cast.
-            RoyalBase rbFound = ApplicationDocument.GetChildren().FirstOrDefault(c => c.ObjectType == royalObjectType && ((Platform == Platforms.OSX && (c as RoyalConnection).PlugInOSX == pluginId)
-                || (Platform == Platforms.Win && (c as RoyalConnection).PlugInWin == pluginId)));
+            RoyalBase rbFound = ApplicationDocument.GetChildren(false).FirstOrDefault(c => c.ObjectType == royalObjectType && ((Platform == Platforms.OSX && (c as RoyalConnection).PlugInOSX == pluginId)
+                || (Platform == Platforms.Windows && (c as RoyalConnection).PlugInWin == pluginId)));
 
             if (rbFound == null)
             {
@@ -1535,7 +1572,7 @@ namespace TaltaBex
                     rbFound.Name = string.Format("{0} (Plugin Override: {1})", rbFound.ObjectTypeFull, pluginId);
                     if (Platform == Platforms.OSX)
                         (rbFound as RoyalConnection).PlugInOSX = pluginId;
-                    else if (Platform == Platforms.Win)
+                    else if (Platform == Platforms.Windows)
                         (rbFound as RoyalConnection).PlugInWin = pluginId;
                     ApplicationDocument.Add(rbFound, Guid.Empty, false, false);
                 }
@@ -1615,7 +1652,7 @@ namespace TaltaBex
                 newConnection.IsAdHoc = true;
                 newConnection.PositionNr = AdHocFolder.GetNextPositionNrForAppend();
                 AdHocFolder.Add(newConnection, Guid.Empty, false, true);
-                newConnection.CredentialFromParent = false;
+                newConnection.CredentialFormParent = false;
             }
 
             // An empty URI takes the context URI as it is. Otherwise only the first placeholder
@@ -1656,11 +1693,11 @@ namespace TaltaBex
                 // context connection's name is used instead.
                 if (!templateConnection.Name.Contains("$"))
                     newConnection.Name = contextConnection.Name;
-                if (makeAdHoc && templateConnection.CredentialFromParent)
+                if (makeAdHoc && templateConnection.CredentialFormParent)
                 {
                     // When the default folder itself inherits credentials, there is no concrete
                     // credential to copy, so the connection is left with none.
-                    if (DefaultRoyalFolder.CredentialFromParent)
+                    if (DefaultRoyalFolder.CredentialFormParent)
                         newConnection.CredentialMode = CredentialModes.None;
                     else
                     {
@@ -1705,7 +1742,7 @@ namespace TaltaBex
                     }
                     else
                     {
-                        newConnection.CredentialFromParent = contextConnection.CredentialFromParent;
+                        newConnection.CredentialFormParent = contextConnection.CredentialFormParent;
                         newConnection.CredentialMode = contextConnection.CredentialMode;
                         newConnection.CredentialAutologon = contextConnection.CredentialAutologon;
                         newConnection.CredentialUsername = contextConnection.CredentialUsername;
@@ -1744,7 +1781,7 @@ namespace TaltaBex
             if (connectionObject == null || contextConnection == null)
                 return;
 
-            connectionObject.CredentialFromParent = false;
+            connectionObject.CredentialFormParent = false;
             connectionObject.CredentialAutologon = contextConnection.CredentialAutologon;
             connectionObject.CredentialMode = contextConnection.CredentialMode;
             connectionObject.CredentialId = contextConnection.CredentialId;
@@ -1935,10 +1972,10 @@ namespace TaltaBex
         public void SaveDocument(DallaRex dallaRex, string fileName, bool isBackup = false)
         {
 
-            string fileContent = GetFileContentFromDocument(dallaRex, isBackup ? ProgressTypes.Backup : ProgressTypes.Save, false);
+            string fileContent = GetFileContentFromDocument(dallaRex, isBackup ? ProgressTypes.SaveBackup : ProgressTypes.Save, false);
             RoyalEventArgs ea = new RoyalEventArgs(null);
             ea.ProgressState = ProgressStates.Marquee;
-            ea.ProgressType = isBackup ? ProgressTypes.Backup : ProgressTypes.Save;
+            ea.ProgressType = isBackup ? ProgressTypes.SaveBackup : ProgressTypes.Save;
             RaiseDocumentProgress(ea);
 
             FileStream fs = null;

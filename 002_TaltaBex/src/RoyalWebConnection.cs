@@ -10,7 +10,7 @@ namespace TaltaBex
 	/// <summary>
 	/// Saved Connection for a Web Page
 	/// </summary>
-	public class RoyalWebConnection : RoyalConnection
+	public partial class RoyalWebConnection : RoyalConnection
 	{
 		/// <summary>
 		/// Persisted type identifier; ObjectType returns it and ObjectTypeHirachy appends the same

@@ -1,5 +1,5 @@
 using System;
-using RoyalUtilsLibrary;
+using CytaTro.Utils;
 
 namespace TaltaBex
 {
