@@ -28,14 +28,14 @@ namespace TaltaBex
 
         #region Public Methods
         /// <summary>
-        /// Returns the IDs of every object under the trash, taken from GetChildren(true); an empty
+        /// Returns the IDs of every object under the trash, the trashed ones included; an empty
         /// trash gives an empty list, never null.
         /// </summary>
         public List<Guid> GetTrash()
         {
             List<Guid> Ids = new List<Guid>();
 
-            foreach (RoyalBase Trash in GetChildren(true))
+            foreach (RoyalBase Trash in GetChildren(true, ObjectScopes.IncludeTrashcan))
                 Ids.Add(Trash.ID);
             return Ids;
         }
@@ -55,7 +55,7 @@ namespace TaltaBex
 
             // Candidates are collected first and deleted in a second loop so the store is not
             // changed while the child list is being walked.
-            foreach (RoyalBase Trash in GetChildren(true))
+            foreach (RoyalBase Trash in GetChildren(true, ObjectScopes.IncludeTrashcan))
             {
                 if ((Trash.Modified < System.DateTime.Now.AddDays(-RetentionPeriod) && !(Trash is RoyalFolder)))
                 {    
@@ -72,11 +72,11 @@ namespace TaltaBex
             TrashContentToDelete.Clear();
 
             //second, delete emtpy folders
-            foreach(RoyalBase Trash in GetChildren(true))
+            foreach(RoyalBase Trash in GetChildren(true, ObjectScopes.IncludeTrashcan))
             {
                 // A folder qualifies only if it is past the retention cutoff and has no children
                 // left; a folder that still holds newer items stays.
-                if ((Trash.Modified < System.DateTime.Now.AddDays(-RetentionPeriod) && Trash is RoyalFolder && ((RoyalFolder)Trash).GetChildren(true).Count == 0))
+                if ((Trash.Modified < System.DateTime.Now.AddDays(-RetentionPeriod) && Trash is RoyalFolder && ((RoyalFolder)Trash).GetChildren(true, ObjectScopes.IncludeTrashcan).Count == 0))
                 {
                     TrashContentToDelete.Add(Trash);
                 }
