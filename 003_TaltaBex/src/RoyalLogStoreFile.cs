@@ -186,9 +186,9 @@ namespace TaltaBex
                 string logFileTimestamp = DateTime.Now.ToString(LOG_FILE_DATE_FORMAT);
                 if (logFileName.EndsWith(LOG_FILE_EXTENSION))
                 {
-                    // Cuts the four characters of ".rtsl" and adds the stamp before it, for
+                    // Cuts the five characters of ".rtsl" and adds the stamp before it, for
                     // example "RoyalTSLog.rtsl" becomes "RoyalTSLog20240101120000.rtsl".
-                    logFileName = logFileName.Substring(0, logFileName.Length - 4) + logFileTimestamp + LOG_FILE_EXTENSION;
+                    logFileName = logFileName.Substring(0, logFileName.Length - LOG_FILE_EXTENSION.Length) + logFileTimestamp + LOG_FILE_EXTENSION;
                 }
                 else
                 {
