@@ -316,13 +316,16 @@ namespace TaltaBex
 
         /// <summary>
         /// One recorded user action. The old parent and previous sibling locate the object for move
-        /// undo. KVPairsOld and KVPairsNew hold the key values before and after an edit.
+        /// undo, the new ones (taken at commit) for move redo. KVPairsOld and KVPairsNew hold the
+        /// key values before and after an edit.
         /// </summary>
         public class UndoRedoEvent
         {
             public RoyalBase RoyalObject;
             public Guid OldParentID;
             public Guid OldPrevID;
+            public Guid NewParentID;
+            public Guid NewPrevID;
             public UndoRedoEventType Type;
             public string CommandName;
             public Dictionary<string, string> KVPairsOld;
@@ -380,6 +383,11 @@ namespace TaltaBex
             if (CurrentUndoRedoEvent == null)
                 throw new Exception("No undo command is active");
 
+            if (CurrentUndoRedoEvent.Type == UndoRedoEventType.Move)
+            {
+                CurrentUndoRedoEvent.NewParentID = CurrentUndoRedoEvent.RoyalObject.ParentID;
+                CurrentUndoRedoEvent.NewPrevID = CurrentUndoRedoEvent.RoyalObject.GetPrevObjectID();
+            }
             UndoStack.Add(CurrentUndoRedoEvent);
             RedoStack.Clear();
             CurrentUndoRedoEvent = null;
@@ -470,11 +478,13 @@ namespace TaltaBex
                         DeleteRoyalObject(redo.RoyalObject.ID);
                         break;
                     case UndoRedoEventType.Move:
-                        MoveTo(redo.RoyalObject, (RoyalFolder)GetObjectByID(redo.OldParentID), redo.OldPrevID);
+                        MoveTo(redo.RoyalObject, (RoyalFolder)GetObjectByID(redo.NewParentID), redo.NewPrevID);
                         break;
                     default:
                         throw new Exception("Unknown Redo action encountered");
                 }
+
+                UndoStack.Add(redo);
             }
             else
                 throw new Exception("No undoable action found in the undo/redo stack");

@@ -1445,7 +1445,7 @@ namespace TaltaBex
             T defaultObject = this.GetObjectList<T>(ObjectScopes.ExcludeTrashcan, ObjectSpecialUsages.DefaultSetting, ApplicationDocument).FirstOrDefault(o => o.IsDefaultSetting);
             if (defaultObject == null)
             {
-                defaultObject = (T)CreateNewRoyalObjectByName(typeof(T).RoyalObjectTypeName());
+                defaultObject = (T)CreateNewRoyalObjectByName(typeof(T).Name);
                 defaultObject.Name = defaultObject.ObjectTypeFull;
                 defaultObject.SpecialUsage = ObjectSpecialUsages.DefaultSetting;
                 DefaultRoyalFolder.Add(defaultObject, Guid.Empty, false, true);
@@ -1565,9 +1565,9 @@ namespace TaltaBex
 
             if (rbFound == null)
             {
+                rbFound = CreateNewRoyalObjectByName(royalObjectType, true);
                 if (rbFound is RoyalConnection)
                 {
-                    rbFound = CreateNewRoyalObjectByName(royalObjectType, true);
                     rbFound.SpecialUsage = ObjectSpecialUsages.PluginOverride;
                     rbFound.Name = string.Format("{0} (Plugin Override: {1})", rbFound.ObjectTypeFull, pluginId);
                     if (Platform == Platforms.OSX)
@@ -1759,12 +1759,11 @@ namespace TaltaBex
 
             if (makeAdHoc)
             {
-                // The suffix is appended once. The test lowercases the name but not the suffix, so
-                // a suffix that contains capitals is appended again on each call.
+                // The suffix is appended once; the test ignores case.
                 bool useAdHocIdentifierString = Options.AdHocIdentifierEnabled;
                 string adHocIdentifierString = Options.AdHocIdentifierString;
                 if (useAdHocIdentifierString)
-                    if (!newConnection.Name.ToLower().EndsWith(adHocIdentifierString))
+                    if (!newConnection.Name.ToLower().EndsWith(adHocIdentifierString.ToLower()))
                         newConnection.Name = newConnection.Name + adHocIdentifierString;
             }
             
