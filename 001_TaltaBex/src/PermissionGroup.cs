@@ -3,7 +3,7 @@ using System;
 namespace TaltaBex
 {
     /// <summary>
-    /// Type and ID have getters only and nothing shown assigns them.
+    /// Type and ID are set by the caller that builds the group.
     /// </summary>
     public class PermissionGroup
     {
@@ -14,10 +14,12 @@ namespace TaltaBex
         public PermissionGroupType Type
         {
             get { return _type; }
+            set { _type = value; }
         }
         public Guid ID
         {
             get { return _id; }
+            set { _id = value; }
         }
     }
 }

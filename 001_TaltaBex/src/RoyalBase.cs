@@ -116,8 +116,7 @@ namespace TaltaBex
             foreach (PermissionGroup grp in _royalStore.CurrentUser.Groups)
             {
                 // This is a substring match on the stored group list, so the group ID only has to
-                // appear somewhere in PermissionGroups. If PermissionGroups is null, this call
-                // throws.
+                // appear somewhere in PermissionGroups, which is empty when no group is set.
                 if (PermissionGroups.Contains(grp.ID.ToString()))
                 {
                     effectivePermissionList.Add(grp);

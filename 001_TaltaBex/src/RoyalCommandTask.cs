@@ -64,6 +64,11 @@ namespace TaltaBex
             }
         }
 
+        protected override string ListInfoPassword
+        {
+            get { return _CredentialPassword.IsThereAValue; }
+        }
+
         
         public string CommandLine
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace TaltaBex
 {
     /// <summary>
-    /// Level and Groups have getters only; Groups is a list created with the user that callers
+    /// Level can be set; Groups has a getter only and is a list created with the user that callers
     /// change in place.
     /// </summary>
     public class User
@@ -16,6 +16,7 @@ namespace TaltaBex
         public UserPermissionLevel Level
         {
             get { return _level; }
+            set { _level = value; }
         }
         public string Login
         {

@@ -237,6 +237,7 @@ namespace TaltaBex
 
             _permissionGroups = new RoyalProperty<string>(this, "PermissionGroups", false)
             { 
+                DefaultValue = string.Empty,
                 IsHiddenProperty = true
             };
 

@@ -58,6 +58,11 @@ namespace TaltaBex
             get { return base.ObjectTypeHirachy + "/RoyalKeySequenceTask"; }
         }
 
+        protected override String ListInfoPassword
+        {
+            get { return this._CredentialPassword.IsThereAValue; }
+        }
+
         public Int32 CredentialMode
         {
             get { return this._CredentialMode.Value; }

@@ -485,13 +485,14 @@ namespace TaltaBex
 			}
 
 			// The parent's value is decoded on every read while inheritance is on, replacing the
-			// cached local value.
+			// cached value only until the next read, which decodes the local value again.
 			if (this.InheritFromParent)
 			{
 				RoyalFolder parentFolder = this._hostingObject.GetParent();
 				if (this._hostingObject.ParentID != System.Guid.Empty && parentFolder != null)
 				{
 					this._value = DecodeKVString(parentFolder.GetPropertyValueByName(_propertyInfo.Name));
+					this._isInitialized = false;
 				}
 			}
 		}
