@@ -62,7 +62,7 @@ namespace TaltaBex
                     m_writerSettings = new XmlWriterSettings
                     {
                         CheckCharacters = CHECK_XML_CHARACTERS,
-                        Encoding = Encoding.UTF8,
+                        Encoding = new UTF8Encoding(false),
                         Indent = true,
                         IndentChars = "  ",
                         ConformanceLevel = ConformanceLevel.Document

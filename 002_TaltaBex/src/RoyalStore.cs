@@ -900,6 +900,10 @@ namespace TaltaBex
                     royalObject.KeyValueStoreSet("RoyalObjectType", typeName);
                     break;
             }
+            // The types built with new above get an ID, creation stamps and user as the other
+            // factories give them, or a second such object would clash in the cache.
+            if (royalObject.ID == Guid.Empty)
+                royalObject.InitRequiredFileds();
             // Copies of default objects may carry the ad hoc or template flags, so every object
             // leaving this factory starts with both cleared.
             royalObject.IsAdHoc = false;
@@ -1934,6 +1938,15 @@ namespace TaltaBex
 
             fileContentModified = GetMergedFileContentAndSyncDocument(dallaRex, fileContentNew);
             dallaRex.FileName = fileName;
+            // No text to write (changes thrown away, or the merge prompt cancelled): the file is
+            // left as it was and the handle is released.
+            if (fileContentModified == null)
+            {
+                sr.Close();
+                ea.ProgressState = ProgressStates.Hide;
+                RaiseDocumentProgress(ea);
+                return;
+            }
 
             // The merged text replaces the whole file. The length is cut to zero first so leftover
             // bytes of a longer old file do not remain.
