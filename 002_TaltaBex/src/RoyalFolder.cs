@@ -287,16 +287,18 @@ namespace TaltaBex
         public void AddInternalForMove(RoyalBase royalObjectToAdd, Guid royalObjectToInsertAfterID, Guid royalObjectToInsertBeforeID)
         {
             RoyalEventArgs e = new RoyalEventArgs(royalObjectToAdd);
+            RoyalFolder parent = royalObjectToAdd.GetParent();
             // ParentID is set before the licence check so that handlers see the target folder. On
-            // cancel it is reset to Guid.Empty, which leaves the object with no parent.
+            // cancel it is set back, and the object stays in its folder; else it leaves it here.
             royalObjectToAdd.ParentID = this.ID;
             e.RoyalStore = GetStore();
             GetStore().RaiseLicenseCheck(e);
             if (e.Cancel)
             {
-                royalObjectToAdd.ParentID = Guid.Empty;
+                royalObjectToAdd.ParentID = parent.ID;
                 throw new Exception("Operation stopped by licence check");
             }
+            parent.RemoveForMove(royalObjectToAdd);
             _royalObjects.Add(royalObjectToAdd);
             //No need to add to cache since we already have it in cache during MOVE operation
             if (royalObjectToInsertAfterID != Guid.Empty)
@@ -321,6 +323,7 @@ namespace TaltaBex
         {
             // ParentID is assigned before the licence check so that handlers see the target
             // folder. On cancel it is reset and an exception is thrown before anything is added.
+            Guid previousParentID = royalObjectToAdd.ParentID;
             royalObjectToAdd.ParentID = this.ID;
             if (raiseLicenseCheck)
             {
@@ -333,10 +336,18 @@ namespace TaltaBex
                     throw new Exception("Operation stopped by licence check");
                 }
             }
-            _royalObjects.Add(royalObjectToAdd);
             // Unlike the move path, a new object must be registered in the store cache, so
-            // GetObjectByID can find it.
-            GetStore().RoyalObjectCacheAdd(royalObjectToAdd);
+            // GetObjectByID can find it. An id already cached is refused before the object is listed.
+            try
+            {
+                GetStore().RoyalObjectCacheAdd(royalObjectToAdd);
+            }
+            catch
+            {
+                royalObjectToAdd.ParentID = previousParentID;
+                throw;
+            }
+            _royalObjects.Add(royalObjectToAdd);
             if (royalObjectToInsertAfterID != Guid.Empty)
             {
                 royalObjectToAdd.PositionNr = _royalStore.GetObjectByID(royalObjectToInsertAfterID, ObjectScopes.IncludeTrashcan).PositionNr + 1;

@@ -519,7 +519,8 @@ namespace TaltaBex
 			}
 
 			// Update Modified Date & Time - skip updating it for the property "Modified" and "IsExpanded"
-			if (this.Name != "Modified" && this.Name != "IsExpanded")
+			// and "PositionNr": placing and renumbering write it, which is no change of the object itself.
+			if (this.Name != "Modified" && this.Name != "IsExpanded" && this.Name != "PositionNr")
 			{
 				// Skipping "Modified" prevents this write from recursing into itself through the
 				// Modified property.

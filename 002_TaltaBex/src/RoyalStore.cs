@@ -736,6 +736,10 @@ namespace TaltaBex
             {
                 DallaRexs.Remove(documentToClose);
                 RoyalObjectCacheRemove(documentToClose);
+                if (SelectedDocument == documentToClose)
+                    SelectedDocument = null;
+                if (ApplicationDocument == documentToClose)
+                    ApplicationDocument = null;
             }
             else
                 throw new Exception("DallaRex not in the list of open document");
@@ -1016,16 +1020,13 @@ namespace TaltaBex
 
         /// <summary>
         /// The object is removed from its parent and inserted into the target folder next to the
-        /// given sibling ids. When the target folder is null, nothing happens.
+        /// given sibling ids. When the target folder is null, nothing happens. A move that the
+        /// target's licence check refuses leaves the object where it was.
         /// </summary>
         public void MoveTo(RoyalBase royalObjectToMove, RoyalFolder royalFolderToMoveTo, Guid objectIDToInsertAfter , Guid objectIDToInsertBefore)
         {
             if (royalFolderToMoveTo == null)
                 return;
-            RoyalFolder parent = royalObjectToMove.GetParent();
-
-            // prepare for move
-            parent.RemoveForMove(royalObjectToMove);
             royalFolderToMoveTo.AddInternalForMove(royalObjectToMove, objectIDToInsertAfter, objectIDToInsertBefore);            
             RaiseObjectMoved(new RoyalEventArgs(royalObjectToMove));
         }
@@ -1935,7 +1936,16 @@ namespace TaltaBex
             StreamReader sr = new StreamReader(fs, Encoding.UTF8);
             fileContentNew = sr.ReadToEnd();
 
-            fileContentModified = GetMergedFileContentAndSyncDocument(dallaRex, fileContentNew);
+            try
+            {
+                fileContentModified = GetMergedFileContentAndSyncDocument(dallaRex, fileContentNew);
+            }
+            catch
+            {
+                // A merge that throws releases the file too.
+                sr.Close();
+                throw;
+            }
             dallaRex.FileName = fileName;
             // No text to write (changes thrown away, or the merge prompt cancelled): the file is
             // left as it was and the handle is released.
@@ -2019,7 +2029,11 @@ namespace TaltaBex
             sw.Close();
             fs.Close();
             fs.Dispose();
-            dallaRex.UpdateSavedToDiskStatus();
+            if (!isBackup)
+            {
+                dallaRex.FileName = fileName;
+                dallaRex.UpdateSavedToDiskStatus();
+            }
 
             ea.ProgressState = ProgressStates.Hide;
             RaiseDocumentProgress(ea);

@@ -82,7 +82,6 @@ namespace TaltaBex.Tests
                 foreach (RoyalPasswordProperty password in royalObject.RegisteredPasswordProperties.Values)
                     password.Value = "pw of " + royalObject.Name;
             string path = Path.Combine(TestStore.TempFolder(), "saved.rtsz");
-            document.FileName = path;
 
             store.SaveDocument(document, path);
             DallaRex loaded = TestStore.Create().LoadDocument(path);
@@ -110,6 +109,25 @@ namespace TaltaBex.Tests
         }
 
         [Fact]
+        public void SaveToAPathNamesAndMarksTheDocumentButABackupDoesNeither()
+        {
+            var store = TestStore.Create();
+            DallaRex document = store.CreateNewDocument();
+            string folder = TestStore.TempFolder();
+            string path = Path.Combine(folder, "doc.rtsz");
+            store.SaveDocument(document, path);
+            Assert.Equal(path, document.FileName);
+
+            TestStore.Add<RoyalBase>(store, TestStore.Folder(document, "Connections"), "RoyalRDSConnection", "Desktop");
+            store.SaveDocument(document, Path.Combine(folder, "backup.rtsz"), isBackup: true);
+            Assert.Equal(path, document.FileName);
+            Assert.True(document.IsModified());
+            store.SaveDocument(document);
+            Assert.False(document.IsModified());
+            Assert.Contains("Desktop", Names(TestStore.Create().LoadDocument(path).GetChildren(true)));
+        }
+
+        [Fact]
         public void FileContentLoadsAndBackupsAndReloadsFollowTheirRules()
         {
             var store = TestStore.Create();
@@ -118,7 +136,6 @@ namespace TaltaBex.Tests
             string folder = TestStore.TempFolder();
             string path = Path.Combine(folder, "doc.rtsz");
             store.SaveDocument(document, path);
-            document.FileName = path;
 
             // The text of GetFileContentFromDocument has no byte-order mark and loads as it is.
             string content = store.GetFileContentFromDocument(document, ProgressTypes.Save);
@@ -154,19 +171,35 @@ namespace TaltaBex.Tests
         public void MergeOnSaveKeepsTheChangesOfBothStores()
         {
             string path = SharedFile(out DallaRex first, out DallaRex second);
-            first.SaveOption = second.SaveOption = RoyalSaveOption.AlwaysMergeFileOnSave;
-            // A load stamps each object's Modified with the load time, and the file keeps whole
-            // seconds: the first store's change must come a second after the second store's load.
-            Thread.Sleep(1100);
-
+            first.SaveOption = RoyalSaveOption.AlwaysMergeFileOnSave;
             Rename(first, "Desktop", "Desktop changed in first");
-            first.GetStore().SyncSaveDocument(first);
-            Rename(second, "Web", "Web changed in second");
-            second.GetStore().SyncSaveDocument(second);
+            // A store that loads the file a second later keeps the file's Modified stamps.
+            Thread.Sleep(1100);
+            DallaRex later = TestStore.Create("later").LoadDocument(path);
+            Assert.Equal(second.GetChildren(true).Select(c => c.Modified), later.GetChildren(true).Select(c => c.Modified));
 
-            var names = Names(TestStore.Create().LoadDocument(path).GetChildren(true));
-            Assert.Contains("Desktop changed in first", names);
-            Assert.Contains("Web changed in second", names);
+            later.SaveOption = RoyalSaveOption.AlwaysMergeFileOnSave;
+            Rename(later, "Web", "Web changed later");
+            later.GetStore().SyncSaveDocument(later);
+            first.GetStore().SyncSaveDocument(first);
+
+            var expected = new[] { "Desktop changed in first", "Web changed later" };
+            Assert.Equal(expected, Names(TestStore.Create().LoadDocument(path).GetChildren(true)).Intersect(expected));
+            Assert.Equal(expected, Names(first.GetChildren(true)).Intersect(expected));
+        }
+
+        [Fact]
+        public void MergeThatThrowsReleasesTheFile()
+        {
+            var store = TestStore.Create();
+            DallaRex document = store.CreateNewDocument();
+            string path = Path.Combine(TestStore.TempFolder(), "other.rtsz");
+            store.SaveDocument(store.CreateNewDocument(), path);
+            document.FileName = path;
+            document.SaveOption = RoyalSaveOption.AlwaysMergeFileOnSave;
+
+            Assert.Equal("Document ID different. Merge aborted.", Assert.Throws<Exception>(() => store.SyncSaveDocument(document)).Message);
+            Assert.NotNull(TestStore.Create().LoadDocument(path));
         }
 
         [Fact]
@@ -224,6 +257,22 @@ namespace TaltaBex.Tests
             Assert.Equal(new RoyalBase[] { document }, closed);
             // A document that is not open cannot be closed again.
             Assert.Throws<Exception>(() => store.CloseDocument(document, false));
+        }
+
+        [Fact]
+        public void ClosingADocumentClearsTheSelectedAndApplicationDocument()
+        {
+            var store = TestStore.Create();
+            DallaRex application = store.CreateNewDocument(true);
+            string path = Path.Combine(TestStore.TempFolder(), "application.rtsz");
+            store.SaveDocument(application, path);
+            DallaRex workspace = store.CreateNewDocument();
+
+            store.CloseDocument(workspace, false);
+            Assert.Null(store.SelectedDocument);
+            store.CloseDocument(application, false);
+            Assert.Null(store.ApplicationDocument);
+            Assert.Same(store.LoadDocument(path), store.ApplicationDocument);
         }
 
         [Fact]
@@ -332,6 +381,22 @@ namespace TaltaBex.Tests
         }
 
         [Fact]
+        public void TakeOutTheTrashRemovesEveryExpiredObjectInOneCall()
+        {
+            var store = TestStore.Create();
+            DallaRex document = store.CreateNewDocument();
+            RoyalFolder connections = TestStore.Folder(document, "Connections");
+            foreach (string typeName in new[] { "RoyalRDSConnection", "RoyalFolder", "RoyalFolder" })
+                store.MoveTo(TestStore.Add<RoyalBase>(store, connections, typeName, typeName), document.Trashcan, Guid.Empty);
+            foreach (RoyalBase royalObject in document.Trashcan.GetChildren(true, ObjectScopes.IncludeTrashcan))
+                royalObject.Modified = DateTime.Now.AddDays(-31);
+
+            document.Trashcan.TakeOutTheTrash();
+
+            Assert.Empty(document.Trashcan.GetTrash());
+        }
+
+        [Fact]
         public void LicenceCheckHandlerStopsNewDocumentsAndAddsElseBothGoThrough()
         {
             var store = TestStore.Create();
@@ -352,6 +417,39 @@ namespace TaltaBex.Tests
             Assert.Null(store.GetObjectByID(refused.ID));
             Assert.Equal(new[] { "allowed" }, Names(connections.GetChildren(false)));
             Assert.Equal(new[] { document }, store.DallaRexs);
+        }
+
+        [Fact]
+        public void MoveRefusedByTheLicenceCheckLeavesTheObjectWhereItWas()
+        {
+            var store = TestStore.Create();
+            DallaRex document = store.CreateNewDocument();
+            RoyalFolder connections = TestStore.Folder(document, "Connections");
+            var desktop = TestStore.Add<RoyalBase>(store, connections, "RoyalRDSConnection", "desktop");
+            TestStore.Add<RoyalBase>(store, connections, "RoyalWebConnection", "web");
+            store.LicenseCheck += (sender, e) => e.Cancel = true;
+
+            var stopped = Assert.Throws<Exception>(() => store.MoveTo(desktop, TestStore.Folder(document, "Tasks"), Guid.Empty));
+
+            Assert.Equal("Operation stopped by licence check", stopped.Message);
+            Assert.Same(connections, store.GetObjectByID(desktop.ID).GetParent());
+            Assert.Equal(new[] { "desktop", "web" }, Names(connections.GetChildren(false)));
+            Assert.Empty(TestStore.Folder(document, "Tasks").GetChildren(false));
+        }
+
+        [Fact]
+        public void AddOfAnObjectThatIsAlreadyPlacedLeavesItWhereItWas()
+        {
+            var store = TestStore.Create();
+            DallaRex document = store.CreateNewDocument();
+            RoyalFolder connections = TestStore.Folder(document, "Connections");
+            RoyalFolder tasks = TestStore.Folder(document, "Tasks");
+            var desktop = TestStore.Add<RoyalBase>(store, connections, "RoyalRDSConnection", "desktop");
+
+            Assert.Contains("already in the Cache", Assert.Throws<Exception>(() => tasks.Add(desktop, Guid.Empty)).Message);
+
+            Assert.Same(connections, desktop.GetParent());
+            Assert.Empty(tasks.GetChildren(false));
         }
 
         /// <summary>
@@ -391,8 +489,8 @@ namespace TaltaBex.Tests
         }
 
         /// <summary>
-        /// The stored settings of an object, leaving out the modification stamp that placing it
-        /// in its parent renews and the position that a load renumbers (Tree checks the order).
+        /// The stored settings of an object, leaving out the modification stamp, which the file
+        /// keeps to the second, and the position that a load renumbers (Tree checks the order).
         /// </summary>
         private static string[] Settings(RoyalBase royalObject)
         {
