@@ -545,10 +545,16 @@ namespace TaltaBex
     /// <summary>
     /// These subtypes only change ObjectType; they do not override ObjectTypeHirachy, so they keep
     /// the inherited hierarchy string.
+    /// SSH and VNC also give their own display type names.
     /// </summary>
     public class RoyalSSHConnection : RoyalConnection
     {
         public RoyalSSHConnection(RoyalStore royalStore) : base(royalStore) { }
+        new public const string ObjectTypeName = "RoyalSSHConnection";
+        new public const string ObjectTypeFullName = "SSH Connection";
+        new public const string ObjectTypeShortName = "SSH";
+        public override string ObjectTypeFull { get { return ObjectTypeFullName; } }
+        public override string ObjectTypeShort { get { return ObjectTypeShortName; } }
         public override string ObjectType
         {
             get { return "RoyalSSHConnection"; }
@@ -558,6 +564,11 @@ namespace TaltaBex
     public class RoyalVNCConnection : RoyalConnection
     {
         public RoyalVNCConnection(RoyalStore royalStore) : base(royalStore) { }
+        new public const string ObjectTypeName = "RoyalVNCConnection";
+        new public const string ObjectTypeFullName = "VNC Connection";
+        new public const string ObjectTypeShortName = "VNC";
+        public override string ObjectTypeFull { get { return ObjectTypeFullName; } }
+        public override string ObjectTypeShort { get { return ObjectTypeShortName; } }
         public override string ObjectType
         {
             get { return "RoyalVNCConnection"; }

@@ -27,6 +27,10 @@ namespace TaltaBex
 		/// still gets the base value, so read ObjectType to get the runtime type's name.
 		/// </summary>
 		new public const string ObjectTypeName = "RoyalRDSConnection";
+		new public const string ObjectTypeFullName = "RDP Connection";
+		new public const string ObjectTypeShortName = "RDP";
+		public override string ObjectTypeFull { get { return ObjectTypeFullName; } }
+		public override string ObjectTypeShort { get { return ObjectTypeShortName; } }
 
 		public override string ObjectType
 		{

@@ -186,13 +186,14 @@ namespace TaltaBex
         public int GetRoyalObjectCount()
         {
             int returnValue = 0;
+            returnValue = _royalObjectCache.Count;
             return returnValue;
         }
 
         public int GetRoyalObjectAttributeCount()
         {
             int returnValue = 0;
-
+            foreach (RoyalBase royalObject in _royalObjectCache.Values) returnValue += royalObject.KeyValueStore.Count;
             return returnValue;
         }
 
@@ -206,6 +207,7 @@ namespace TaltaBex
             int returnValue = 0;
             foreach (DallaRex document in DallaRexs)
             {
+                if (document.IsModified()) returnValue++;
             }
 
             return returnValue;
@@ -213,6 +215,7 @@ namespace TaltaBex
 
         public void Sort(RoyalFolder royalFolderToSort)
         {
+            Sort(royalFolderToSort, Options.SortDefaultCriteria);
         }
 
         public void DeleteRoyalObject(Guid objectID)
@@ -318,6 +321,7 @@ namespace TaltaBex
         /// One recorded user action. The old parent and previous sibling locate the object for move
         /// undo, the new ones (taken at commit) for move redo. KVPairsOld and KVPairsNew hold the
         /// key values before and after an edit.
+        /// The old and new next siblings place an object that has no previous sibling.
         /// </summary>
         public class UndoRedoEvent
         {
@@ -326,6 +330,8 @@ namespace TaltaBex
             public Guid OldPrevID;
             public Guid NewParentID;
             public Guid NewPrevID;
+            public Guid OldNextID;
+            public Guid NewNextID;
             public UndoRedoEventType Type;
             public string CommandName;
             public Dictionary<string, string> KVPairsOld;
@@ -360,6 +366,7 @@ namespace TaltaBex
             CurrentUndoRedoEvent.RoyalObject = royalObject;
             CurrentUndoRedoEvent.OldParentID = royalObject.ParentID;
             CurrentUndoRedoEvent.OldPrevID = royalObject.GetPrevObjectID();
+            CurrentUndoRedoEvent.OldNextID = royalObject.GetNextObjectID();
         }
 
         public void UndoRedoManagerAddKVPair(string key, string valueNew, string valueOld)
@@ -387,6 +394,7 @@ namespace TaltaBex
             {
                 CurrentUndoRedoEvent.NewParentID = CurrentUndoRedoEvent.RoyalObject.ParentID;
                 CurrentUndoRedoEvent.NewPrevID = CurrentUndoRedoEvent.RoyalObject.GetPrevObjectID();
+                CurrentUndoRedoEvent.NewNextID = CurrentUndoRedoEvent.RoyalObject.GetNextObjectID();
             }
             UndoStack.Add(CurrentUndoRedoEvent);
             RedoStack.Clear();
@@ -405,7 +413,7 @@ namespace TaltaBex
         public void UndoRedoManagerUndo()
         {
             if (CurrentUndoRedoEvent != null)
-                throw new Exception("Redo called while a undo operation is recored");
+                throw new Exception("Undo called while a undo operation is recored");
 
             if (UndoRedoManagerCanUndo())
             {
@@ -435,7 +443,7 @@ namespace TaltaBex
                         parentFolder.Add(undo.RoyalObject, undo.RoyalObject.GetPrevObjectID(), false, true);
                         break;
                     case UndoRedoEventType.Move:
-                        MoveTo(undo.RoyalObject, (RoyalFolder)GetObjectByID(undo.OldParentID), undo.OldPrevID);
+                        MoveTo(undo.RoyalObject, (RoyalFolder)GetObjectByID(undo.OldParentID), undo.OldPrevID, undo.OldNextID);
                         break;
                     default:
                         throw new Exception("Unknown Undo action encountered");
@@ -452,7 +460,7 @@ namespace TaltaBex
         public void UndoRedoManagerRedo()
         {
             if (CurrentUndoRedoEvent != null)
-                throw new Exception("Undo called while a undo operation is recored");
+                throw new Exception("Redo called while a undo operation is recored");
 
             if (UndoRedoManagerCanRedo())
             {
@@ -478,7 +486,7 @@ namespace TaltaBex
                         DeleteRoyalObject(redo.RoyalObject.ID);
                         break;
                     case UndoRedoEventType.Move:
-                        MoveTo(redo.RoyalObject, (RoyalFolder)GetObjectByID(redo.NewParentID), redo.NewPrevID);
+                        MoveTo(redo.RoyalObject, (RoyalFolder)GetObjectByID(redo.NewParentID), redo.NewPrevID, redo.NewNextID);
                         break;
                     default:
                         throw new Exception("Unknown Redo action encountered");
@@ -536,7 +544,8 @@ namespace TaltaBex
 
         /// <summary>
         /// Copies key/value pairs to every object in parallel. Without a key list, every key except
-        /// the identity keys ID, Created, CreatedBy and RoyalObjectType is applied. With a list,
+        /// the identity keys ID, Created, CreatedBy and RoyalObjectType and the place and usage
+        /// keys ParentID, ObjectSpecialUsage and PositionNr is applied. With a list,
         /// only listed keys are applied. Returns the number of objects and the total number of
         /// properties written.
         /// </summary>
@@ -558,6 +567,7 @@ namespace TaltaBex
                     {
                         if (keysToApply == null)
                         {
+                            if (key == "ParentID" || key == "ObjectSpecialUsage" || key == "PositionNr") continue;
                             if (key != "ID" && key != "Created" && key != "CreatedBy" && key != "RoyalObjectType")
                             {
                                 if (obj.KeyValueStore.Keys.Contains(key))

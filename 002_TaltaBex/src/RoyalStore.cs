@@ -951,6 +951,7 @@ namespace TaltaBex
                 {
                     if (propertiesToEdit == null)
                     {
+                        if (key == "ParentID" || key == "ObjectSpecialUsage" || key == "PositionNr") continue;
                         // These keys identify the object and record its creation, so they are
                         // never overwritten by a bulk edit.
                         if (key != "ID" && key != "Created" && key != "CreatedBy" && key != "RoyalObjectType")
@@ -1547,6 +1548,8 @@ namespace TaltaBex
                     if (specialUsage != ObjectSpecialUsages.Any)
                         if (!rb.SpecialUsage.HasFlag(specialUsage))
                             continue;
+                    if (specialUsage == ObjectSpecialUsages.None && rb.SpecialUsage != ObjectSpecialUsages.None)
+                        continue;
 
                     if (doc != null)
                         if (rb.GetDocument() != doc)

@@ -508,5 +508,20 @@ namespace TaltaBex.Tests {
 			Assert.Equal("Web Page", typeof(RoyalWebConnection).RoyalObjectTypeShortName());
 			Assert.Equal(string.Empty, typeof(string).RoyalObjectTypeName());
 		}
+
+		[Fact]
+		public void ConnectionsOf001HaveDisplayTypeNames() {
+			var store = TestStore.Create();
+			store.CreateNewDocument(true);
+			store.VerifyApplicationDocument();
+
+			Assert.Equal("RDP Connection", store.DefaultRoyalRDSConnection.Name);
+			Assert.Equal("SSH Connection", store.DefaultRoyalSSHConnection.Name);
+			Assert.Equal("VNC Connection", store.DefaultRoyalVNCConnection.Name);
+			Assert.Equal("RDP", store.DefaultRoyalRDSConnection.ObjectTypeShort);
+			Assert.Equal(new[] { "RoyalSSHConnection", "SSH Connection", "SSH" }, new[] { typeof(RoyalSSHConnection).RoyalObjectTypeName(), typeof(RoyalSSHConnection).RoyalObjectTypeFullName(), typeof(RoyalSSHConnection).RoyalObjectTypeShortName() });
+			Assert.Equal(new[] { "RoyalVNCConnection", "VNC Connection", "VNC" }, new[] { typeof(RoyalVNCConnection).RoyalObjectTypeName(), typeof(RoyalVNCConnection).RoyalObjectTypeFullName(), typeof(RoyalVNCConnection).RoyalObjectTypeShortName() });
+			Assert.Equal("RDP Connection", typeof(RoyalRDSConnection).RoyalObjectTypeFullName());
+		}
 	}
 }

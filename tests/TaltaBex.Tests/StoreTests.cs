@@ -84,6 +84,40 @@ namespace TaltaBex.Tests
         }
 
         [Fact]
+        public void UndoAndRedoOfAMoveRestoreTheExactPlace()
+        {
+            var store = TestStore.Create();
+            var doc = store.CreateNewDocument();
+            var connections = TestStore.Folder(doc, "Connections");
+            var tasks = TestStore.Folder(doc, "Tasks");
+            var a = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "a");
+            var b = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "b");
+            var t = TestStore.Add<RoyalCommandTask>(store, tasks, "RoyalCommandTask", "t");
+
+            store.UndoRedoManagerStart("Move", RoyalStore.UndoRedoEventType.Move, a);
+            store.MoveTo(a, tasks, Guid.Empty, t.ID);
+            store.UndoRedoManagerCommit();
+            Assert.Equal(new List<RoyalBase> { a, t }, tasks.GetChildren(false));
+
+            store.UndoRedoManagerUndo();
+            Assert.Equal(new List<RoyalBase> { a, b }, connections.GetChildren(false));
+            store.UndoRedoManagerRedo();
+            Assert.Equal(new List<RoyalBase> { a, t }, tasks.GetChildren(false));
+        }
+
+        [Fact]
+        public void UndoAndRedoRefusalsNameThemselves()
+        {
+            var store = TestStore.Create();
+            var doc = store.CreateNewDocument();
+            var rds = TestStore.Add<RoyalRDSConnection>(store, TestStore.Folder(doc, "Connections"), "RoyalRDSConnection", "a");
+
+            store.UndoRedoManagerStart("Edit", RoyalStore.UndoRedoEventType.Edit, rds);
+            Assert.StartsWith("Undo called", Assert.Throws<Exception>(() => store.UndoRedoManagerUndo()).Message);
+            Assert.StartsWith("Redo called", Assert.Throws<Exception>(() => store.UndoRedoManagerRedo()).Message);
+        }
+
+        [Fact]
         public void EditBeginCommitAndCancelWrapAnEdit()
         {
             var store = TestStore.Create();
@@ -147,7 +181,7 @@ namespace TaltaBex.Tests
 
             var counts = store.BulkEdit(new List<RoyalBase> { a }, container);
 
-            Assert.Equal(container.KeyValueStore.Count - 4, counts.Item2);
+            Assert.Equal(container.KeyValueStore.Keys.Except(new[] { "ID", "Created", "CreatedBy", "RoyalObjectType", "ParentID", "ObjectSpecialUsage", "PositionNr" }).Count(), counts.Item2);
             Assert.Equal("renamed", a.Name);
             Assert.Equal("tester", a.CreatedBy);
             Assert.NotEqual(container.ID, a.ID);
@@ -156,6 +190,32 @@ namespace TaltaBex.Tests
             var keys = new List<string> { "URI" };
             Assert.Equal(Tuple.Create(1, 0), store.BulkApply(new List<RoyalBase> { a }, new Dictionary<string, string> { { "Name", "x" } }, keys));
             Assert.Equal("renamed", a.Name);
+        }
+
+        [Fact]
+        public void BulkChangeWithoutKeysLeavesEachObjectWhereAndWhatItIs()
+        {
+            var store = TestStore.Create();
+            store.CreateNewDocument(true);
+            store.VerifyApplicationDocument();
+            var doc = store.CreateNewDocument();
+            var connections = TestStore.Folder(doc, "Connections");
+            var a = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "a");
+            var b = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "b");
+            int position = b.PositionNr;
+            store.DefaultRoyalRDSConnection.Description = "from default";
+
+            store.BulkApply(new List<RoyalBase> { a }, store.DefaultRoyalRDSConnection);
+            store.BulkEdit(new List<RoyalBase> { b }, store.DefaultRoyalRDSConnection, null);
+
+            foreach (var rds in new[] { a, b })
+            {
+                Assert.Equal("from default", rds.Description);
+                Assert.Same(connections, rds.GetParent());
+                Assert.False(rds.IsDefaultSetting);
+            }
+            Assert.Equal(position, b.PositionNr);
+            Assert.Equal(2, store.GetConnectionCount());
         }
 
         // ---- 3. Look-ups and lists ----
@@ -241,6 +301,41 @@ namespace TaltaBex.Tests
 
             doc.UpdateSavedToDiskStatus();
             Assert.Empty(store.GetUnsavedDocuments());
+        }
+
+        [Fact]
+        public void ObjectListWithNoneGivesOnlyPlainObjects()
+        {
+            var store = TestStore.Create();
+            var doc = store.CreateNewDocument();
+            var credentials = TestStore.Folder(doc, "Credentials");
+            var plain = TestStore.Add<RoyalCredential>(store, credentials, "RoyalCredential", "plain");
+            var template = TestStore.Add<RoyalCredential>(store, credentials, "RoyalCredential", "template");
+            template.SpecialUsage = ObjectSpecialUsages.DefaultSetting;
+
+            Assert.Equal(new List<RoyalCredential> { plain }, store.GetObjectList<RoyalCredential>(ObjectScopes.ExcludeTrashcan, ObjectSpecialUsages.None, doc));
+            Assert.Equal(2, store.GetObjectList<RoyalCredential>(ObjectScopes.ExcludeTrashcan, ObjectSpecialUsages.Any, doc).Count);
+        }
+
+        [Fact]
+        public void CountsAndSortOfTheStore()
+        {
+            var store = TestStore.Create();
+            store.CreateNewDocument(true);
+            store.VerifyApplicationDocument();
+            var doc = store.CreateNewDocument();
+            store.CreateNewDocument();
+            var connections = TestStore.Folder(doc, "Connections");
+            var web = TestStore.Add<RoyalWebConnection>(store, connections, "RoyalWebConnection", "b");
+            var rds = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "a");
+
+            Assert.Equal(store.GetUnsavedDocuments().Count, store.GetNumberOfUnsavedDocuments());
+            Assert.Equal(3, store.GetNumberOfUnsavedDocuments());
+            var objects = store.GetObjectList<RoyalBase>();
+            Assert.Equal(objects.Count, store.GetRoyalObjectCount());
+            Assert.Equal(objects.Sum(o => o.KeyValueStore.Count), store.GetRoyalObjectAttributeCount());
+            store.Sort(connections);
+            Assert.Equal(new List<RoyalBase> { rds, web }, connections.GetChildren(false));
         }
 
         // ---- 4. The application document ----
