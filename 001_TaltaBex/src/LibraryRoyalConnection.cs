@@ -513,11 +513,13 @@ namespace TaltaBex
         /// <summary>
         /// Reports "Yes" only when a CredentialPassword key exists with a non-empty value; a
         /// missing key and an empty value both give "No".
+        /// With CredentialFromParent the parent's password answers instead.
         /// </summary>
         protected override string ListInfoPassword
         {
             get
             {
+                if (CredentialFormParent) return _CredentialPassword.IsThereAValue;
                 if (KeyValueStore.ContainsKey("CredentialPassword"))
                 {
                     if (KeyValueStore["CredentialPassword"].Length > 0) return "Yes";

@@ -1429,7 +1429,7 @@ namespace TaltaBex
                             }
                         case 4: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentObject.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentObject.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1469,7 +1469,7 @@ namespace TaltaBex
                             }
                         case 4: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1509,7 +1509,7 @@ namespace TaltaBex
                             }
                         case 3: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1549,7 +1549,7 @@ namespace TaltaBex
                             }
                         case 3: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentEndpoint.RoyalServerCredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentEndpoint.RoyalServerCredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1599,7 +1599,7 @@ namespace TaltaBex
                             }
                         case 4: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentObject.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentObject.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1639,7 +1639,7 @@ namespace TaltaBex
                             }
                         case 4: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1679,7 +1679,7 @@ namespace TaltaBex
                             }
                         case 3: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1717,7 +1717,7 @@ namespace TaltaBex
                             }
                         case 3: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentEndpoint.RoyalServerCredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentEndpoint.RoyalServerCredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1767,7 +1767,7 @@ namespace TaltaBex
                             }
                         case 4: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentObject.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentObject.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1807,7 +1807,7 @@ namespace TaltaBex
                             }
                         case 4: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1847,7 +1847,7 @@ namespace TaltaBex
                             }
                         case 3: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentTask.CredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {
@@ -1885,7 +1885,7 @@ namespace TaltaBex
                             }
                         case 3: // Credential Name Search
                             {
-                                var credentialObject = GetStore().GetObjectByName(currentEndpoint.RoyalServerCredentialName, ObjectScopes.ExcludeTrashcan) as RoyalCredential;
+                                var credentialObject = GetStore().GetObjectsByName(currentEndpoint.RoyalServerCredentialName, ObjectScopes.ExcludeTrashcan).OfType<RoyalCredential>().FirstOrDefault();
 
                                 if (credentialObject != null)
                                 {

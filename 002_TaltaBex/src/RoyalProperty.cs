@@ -67,19 +67,19 @@ namespace TaltaBex
 						{
 							// Empty text decodes to NullNumber (0), so an empty string and "0"
 							// read back the same.
-							return (ValueType)((object)NullNumber);
+							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
 						return (ValueType)((object)double.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
 					case "System.Single":
 						if (kvString == string.Empty)
 						{
-							return (ValueType)((object)NullNumber);
+							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
 						return (ValueType)((object)float.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
 					case "System.Decimal":
 						if (kvString == string.Empty)
 						{
-							return (ValueType)((object)NullNumber);
+							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
 						return (ValueType)((object)decimal.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
 					case "System.Byte":
@@ -93,7 +93,7 @@ namespace TaltaBex
 					case "System.Int64":
 						if (kvString == string.Empty)
 						{
-							return (ValueType)((object)NullNumber);
+							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
 						// Int16 and Int64 are parsed as int, so values outside the Int32 range
 						// throw.
@@ -397,8 +397,8 @@ namespace TaltaBex
 				if (!this._hostingObject.TemporaryMode)
 				{
 					GetValueInKVStoreDefault();
-				// Replacements are applied in list order and the result overwrites the cached
-				// value, so later reads see the substituted text.
+				// Replacements are applied in list order to the returned text; the cached value
+				// keeps the stored text, so each read follows the list of the moment.
 				if( _hostingObject.VariableList != null && _value != null && _value.GetType().ToString() == "System.String")
 				{
 				    string valueAsString = (String)((object)_value);
@@ -408,7 +408,7 @@ namespace TaltaBex
 				        {
 				            valueAsString = valueAsString.Replace(keyValuePair.Key,keyValuePair.Value);
 				        }  
-  				        _value = (ValueType)((object)valueAsString);
+  				        return (ValueType)((object)valueAsString);
 				    }
 				}
 					return this._value;

@@ -48,6 +48,19 @@ namespace TaltaBex.Tests {
 		}
 
 		[Fact]
+		public void EmptyNumberTextReadsAsZero() {
+			var folder = Connections(out RoyalStore store, out DallaRex document);
+			var web = TestStore.Add<RoyalWebConnection>(store, folder, "RoyalWebConnection", "Web");
+			web.BrowserWidth = 800;
+			Assert.True(web.SetPropertyValueByName("BrowserWidth", ""));
+			Assert.Equal(0, web.BrowserWidth);
+
+			var settings = (RoyalApplicationSetting)store.CreateNewRoyalObjectByName("RoyalApplicationSetting");
+			Assert.True(settings.SetPropertyValueByName("TreeFontSize", ""));
+			Assert.Equal(0d, settings.TreeFontSize);
+		}
+
+		[Fact]
 		public void PropertyListsAreFilteredAndOrdered() {
 			var folder = Connections(out RoyalStore store, out DallaRex document);
 			var web = TestStore.Add<RoyalWebConnection>(store, folder, "RoyalWebConnection", "Web");
@@ -95,6 +108,21 @@ namespace TaltaBex.Tests {
 			web.URI = "https://$HOST$:$PORT$/";
 			Assert.Equal("https://srv1:8080/", web.URI);
 			Assert.Equal("https://$HOST$:$PORT$/", web.KeyValueStoreGet("URI"));
+		}
+
+		[Fact]
+		public void VariablesFollowTheListOfTheMoment() {
+			var folder = Connections(out RoyalStore store, out DallaRex document);
+			var web = TestStore.Add<RoyalWebConnection>(store, folder, "RoyalWebConnection", "Web");
+			web.VariableList = new Dictionary<string, string> { { "$HOST$", "alpha" } };
+			web.URI = "$HOST$.corp";
+			Assert.Equal("alpha.corp", web.URI);
+			web.VariableList = new Dictionary<string, string> { { "$HOST$", "beta" } };
+			Assert.Equal("beta.corp", web.URI);
+			web.VariableList = null;
+			Assert.Equal("$HOST$.corp", web.URI);
+			web.URI = "alpha.corp";
+			Assert.Equal("alpha.corp", web.KeyValueStoreGet("URI"));
 		}
 
 		[Fact]
@@ -191,6 +219,23 @@ namespace TaltaBex.Tests {
 		}
 
 		[Fact]
+		public void HasPasswordFollowsTheParentCredential() {
+			var folder = Connections(out RoyalStore store, out DallaRex document);
+			folder.CredentialMode = CredentialModes.DirectCredential;
+			folder.CredentialUsername = "ops";
+			var connection = TestStore.Add<RoyalConnection>(store, folder, "RoyalSSHConnection", "Server");
+			connection.CredentialMode = CredentialModes.DirectCredential;
+			connection.CredentialPassword = "own";
+			connection.CredentialFormParent = true;
+			Assert.Equal("", connection.EffectivePassword);
+			Assert.Equal("No", connection.EffectiveHasPassword);
+
+			folder.CredentialPassword = "ops-pw";
+			Assert.Equal("ops-pw", connection.EffectivePassword);
+			Assert.Equal("Yes", connection.EffectiveHasPassword);
+		}
+
+		[Fact]
 		public void TaskAndEndpointCredentials() {
 			var store = TestStore.Create();
 			var document = store.CreateNewDocument();
@@ -281,6 +326,25 @@ namespace TaltaBex.Tests {
 			var canceled = connection.GetEffectiveCredential();
 			Assert.True(canceled.Canceled);
 			Assert.Equal(string.Empty, canceled.Username);
+		}
+
+		[Fact]
+		public void CredentialByNameSkipsOtherObjectsOfThatName() {
+			var folder = Connections(out RoyalStore store, out DallaRex document);
+			var connection = TestStore.Add<RoyalConnection>(store, folder, "RoyalSSHConnection", "vault");
+			Credential(store, document, "vault", "vaultUser", "vaultPassword");
+			connection.CredentialMode = 4;
+			connection.CredentialName = "vault";
+			Assert.Equal("vaultUser", connection.GetEffectiveCredential().Username);
+			Assert.Equal("vaultUser", connection.EffectiveUsername);
+			Assert.Equal("vaultPassword", connection.EffectivePassword);
+			Assert.Equal("Yes", connection.EffectiveHasPassword);
+
+			var endpoint = TestStore.Add<RoyalManagementEndpoint>(store, TestStore.Folder(document, "Tasks"), "RoyalManagementEndpoint", "Endpoint");
+			endpoint.RoyalServerCredentialMode = 3;
+			endpoint.RoyalServerCredentialName = "vault";
+			Assert.Equal("vaultUser", endpoint.EffectiveUsername);
+			Assert.Equal("vaultPassword", endpoint.EffectivePassword);
 		}
 
 		[Fact]
