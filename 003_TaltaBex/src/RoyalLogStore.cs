@@ -250,6 +250,7 @@ namespace TaltaBex
                 CustomField8 = royalObject.CustomField8,
                 CustomField9 = royalObject.CustomField9,
                 CustomField10 = royalObject.CustomField10,
+                ObjectType = royalObject.ObjectType,
                 ObjectDisplayName = royalObject.Name,
                 ObjectID = royalObject.ID.ToString(),
                 Action = action,
@@ -866,9 +867,8 @@ namespace TaltaBex
             {
                 if (logStore is T)
                 {
-                    // Convert.ChangeType requires the store to implement IConvertible unless T is
-                    // the store's exact type; other matches can throw InvalidCastException.
-                    return (T)Convert.ChangeType(logStore, typeof(T));
+                    // A plain cast, so a store of a class derived from T is returned as well.
+                    return (T)(object)logStore;
                 }
             }
 

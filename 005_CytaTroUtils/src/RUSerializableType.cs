@@ -66,9 +66,12 @@ namespace CytaTro.Utils {
 		}
 
 		/// <summary>
-		/// Throws when type is null, even though Equals treats two null types as equal.
+		/// A null type hashes as 0, so two null types, which Equals treats as equal, hash alike.
 		/// </summary>
 		public override int GetHashCode() {
+			if (type == null) {
+				return 0;
+			}
 			return type.GetHashCode();
 		}
 

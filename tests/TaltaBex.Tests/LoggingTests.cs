@@ -93,6 +93,7 @@ namespace TaltaBex.Tests
             RoyalLogEntry noPassword = store.Entries[0], withPassword = store.Entries[1], folder = store.Entries[2];
             Assert.Equal(server.ID.ToString(), noPassword.ObjectID);
             Assert.Equal("Server", noPassword.ObjectDisplayName);
+            Assert.Equal(server.ObjectType, noPassword.ObjectType);
             Assert.Equal("admin (no password provided)", noPassword.RemoteUser);
             Assert.Equal("srv.example.org", noPassword.RemoteURI);
             Assert.Equal("admin", withPassword.RemoteUser);
@@ -228,6 +229,19 @@ namespace TaltaBex.Tests
             Assert.Empty(file.Entries);
             Assert.False(File.Exists(Path.Combine(folder, "direct.rtsl")));
             Assert.Same(RoyalLogStoreCompound.Instance, RoyalLogStoreCompound.Instance);
+        }
+
+        private class CallerFileStore : RoyalLogStoreFile
+        {
+        }
+
+        [Fact]
+        public void GetLogStoreReturnsAStoreOfADerivedClass()
+        {
+            var callerStore = new CallerFileStore();
+            var log = new RoyalLogStoreCompound();
+            log.LogStores.Add(callerStore);
+            Assert.Same(callerStore, log.LogStores.GetLogStore<RoyalLogStoreFile>());
         }
 
         [Fact]

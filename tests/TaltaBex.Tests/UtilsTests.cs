@@ -54,6 +54,7 @@ namespace TaltaBex.Tests {
 
 			var type = RUSerialization.Deserialize<RUSerializableType>(RUSerialization.Serialize(new RUSerializableType(typeof(DateTime))));
 			Assert.True(type == new RUSerializableType(typeof(DateTime)));
+			Assert.True(RUSerialization.Deserialize<RUSerializableType>(RUSerialization.Serialize(new RUSerializableType())) == new RUSerializableType());
 
 			Exception thrown;
 			try {
