@@ -2,6 +2,8 @@ using System;
 using System.Resources;
 using System.Security.Cryptography;
 
+
+
 namespace TaltaBex
 {
     #region RoyalConnection

@@ -1,6 +1,8 @@
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 
+
+
 namespace TaltaBex
 {
     #region Enums

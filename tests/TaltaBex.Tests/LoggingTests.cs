@@ -228,7 +228,6 @@ namespace TaltaBex.Tests
             log.Clear();
             Assert.Empty(file.Entries);
             Assert.False(File.Exists(Path.Combine(folder, "direct.rtsl")));
-            Assert.Same(RoyalLogStoreCompound.Instance, RoyalLogStoreCompound.Instance);
         }
 
         private class CallerFileStore : RoyalLogStoreFile

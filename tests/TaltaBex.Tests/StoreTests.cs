@@ -9,8 +9,6 @@ namespace TaltaBex.Tests
 {
     public class StoreTests
     {
-        // ---- 1. Undo and redo ----
-
         [Fact]
         public void UndoAndRedoTakeBackAPropertyChangeAndAMove()
         {
@@ -139,8 +137,6 @@ namespace TaltaBex.Tests
             Assert.False(store.UndoRedoManagerCanUndo());
         }
 
-        // ---- 2. Bulk edit ----
-
         [Fact]
         public void BulkEditAndBulkApplyChangeEveryObject()
         {
@@ -217,8 +213,6 @@ namespace TaltaBex.Tests
             Assert.Equal(position, b.PositionNr);
             Assert.Equal(2, store.GetConnectionCount());
         }
-
-        // ---- 3. Look-ups and lists ----
 
         [Fact]
         public void LookupsAndListsAnswerForADocument()
@@ -338,8 +332,6 @@ namespace TaltaBex.Tests
             Assert.Equal(new List<RoyalBase> { rds, web }, connections.GetChildren(false));
         }
 
-        // ---- 4. The application document ----
-
         [Fact]
         public void ApplicationDocumentHoldsDefaultsOptionsAndAdHocFolder()
         {
@@ -418,8 +410,6 @@ namespace TaltaBex.Tests
             Assert.Equal(6, loader.DefaultRoyalFolder.GetChildren(false).Count);
             Assert.Equal("ssh default", ((RoyalSSHConnection)loader.CreateNewRoyalObjectByName("RoyalSSHConnection", true)).Description);
         }
-
-        // ---- 5. Ad hoc connections ----
 
         private static RoyalStore AdHocStore(out RoyalSSHConnection context)
         {
@@ -516,8 +506,6 @@ namespace TaltaBex.Tests
             Assert.Equal("cf", copied.CustomField1);
             Assert.False(copied.CustomField1FromParent);
         }
-
-        // ---- 6. Plugin overrides ----
 
         [Fact]
         public void PluginOverrideIsCreatedOnceForThePlatform()
