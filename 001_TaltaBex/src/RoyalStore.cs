@@ -319,8 +319,8 @@ namespace TaltaBex
 
         /// <summary>
         /// One recorded user action. The old parent and previous sibling locate the object for move
-        /// undo, the new ones (taken at commit) for move redo. KVPairsOld and KVPairsNew hold the
-        /// key values before and after an edit.
+        /// and delete undo, the new ones (taken at commit) for move and add redo. KVPairsOld and
+        /// KVPairsNew hold the key values before and after an edit.
         /// The old and new next siblings place an object that has no previous sibling.
         /// </summary>
         public class UndoRedoEvent
@@ -390,7 +390,7 @@ namespace TaltaBex
             if (CurrentUndoRedoEvent == null)
                 throw new Exception("No undo command is active");
 
-            if (CurrentUndoRedoEvent.Type == UndoRedoEventType.Move)
+            if (CurrentUndoRedoEvent.Type == UndoRedoEventType.Move || CurrentUndoRedoEvent.Type == UndoRedoEventType.Add)
             {
                 CurrentUndoRedoEvent.NewParentID = CurrentUndoRedoEvent.RoyalObject.ParentID;
                 CurrentUndoRedoEvent.NewPrevID = CurrentUndoRedoEvent.RoyalObject.GetPrevObjectID();
@@ -440,7 +440,8 @@ namespace TaltaBex
                         // Re-adding a deleted object relies on its stored ParentID still naming a
                         // cached folder.
                         RoyalFolder parentFolder = (RoyalFolder)GetObjectByID(undo.RoyalObject.ParentID);
-                        parentFolder.Add(undo.RoyalObject, undo.RoyalObject.GetPrevObjectID(), false, true);
+                        parentFolder.AddInternal(undo.RoyalObject, undo.OldPrevID, undo.OldNextID);
+                        RaiseObjectAdded(new RoyalEventArgs(undo.RoyalObject));
                         break;
                     case UndoRedoEventType.Move:
                         MoveTo(undo.RoyalObject, (RoyalFolder)GetObjectByID(undo.OldParentID), undo.OldPrevID, undo.OldNextID);
@@ -480,7 +481,8 @@ namespace TaltaBex
                         break;
                     case UndoRedoEventType.Add:
                         RoyalFolder parentFolder = (RoyalFolder)GetObjectByID(redo.RoyalObject.ParentID);
-                        parentFolder.Add(redo.RoyalObject, redo.RoyalObject.GetPrevObjectID(), false, true);
+                        parentFolder.AddInternal(redo.RoyalObject, redo.NewPrevID, redo.NewNextID);
+                        RaiseObjectAdded(new RoyalEventArgs(redo.RoyalObject));
                         break;
                     case UndoRedoEventType.Delete:
                         DeleteRoyalObject(redo.RoyalObject.ID);

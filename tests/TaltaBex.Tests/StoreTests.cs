@@ -104,6 +104,32 @@ namespace TaltaBex.Tests
         }
 
         [Fact]
+        public void UndoAndRedoOfAnAddAndADeleteRestoreTheExactPlace()
+        {
+            var store = TestStore.Create();
+            var connections = TestStore.Folder(store.CreateNewDocument(), "Connections");
+            var alpha = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "alpha");
+            var gamma = TestStore.Add<RoyalRDSConnection>(store, connections, "RoyalRDSConnection", "gamma");
+            var delta = (RoyalBase)store.CreateNewRoyalObjectByName("RoyalRDSConnection");
+
+            store.UndoRedoManagerStart("Add", RoyalStore.UndoRedoEventType.Add, delta);
+            connections.Add(delta, alpha.ID);
+            store.UndoRedoManagerCommit();
+            store.UndoRedoManagerUndo();
+            Assert.Equal(new List<RoyalBase> { alpha, gamma }, connections.GetChildren(false));
+            store.UndoRedoManagerRedo();
+            Assert.Equal(new List<RoyalBase> { alpha, delta, gamma }, connections.GetChildren(false));
+
+            store.UndoRedoManagerStart("Delete", RoyalStore.UndoRedoEventType.Delete, alpha);
+            store.DeleteRoyalObject(alpha);
+            store.UndoRedoManagerCommit();
+            store.UndoRedoManagerUndo();
+            Assert.Equal(new List<RoyalBase> { alpha, delta, gamma }, connections.GetChildren(false));
+            store.UndoRedoManagerRedo();
+            Assert.Equal(new List<RoyalBase> { delta, gamma }, connections.GetChildren(false));
+        }
+
+        [Fact]
         public void UndoAndRedoRefusalsNameThemselves()
         {
             var store = TestStore.Create();
