@@ -121,9 +121,18 @@ namespace TaltaBex
 
                     _Connection = new SqlConnection(myConnectionString.ConnectionString);
                     // The handler is attached before Open so that a failure or close is seen from
-                    // the start. Open failures propagate to the caller.
+                    // the start. Open failures propagate to the caller and leave no connection
+                    // behind, so the next read tries again.
                     _Connection.StateChange += StateChangeHandler;
-                    _Connection.Open();
+                    try
+                    {
+                        _Connection.Open();
+                    }
+                    catch
+                    {
+                        _Connection = null;
+                        throw;
+                    }
                 }
                 return _Connection;
             }
@@ -200,15 +209,20 @@ namespace TaltaBex
             else
             {
                 // When no row comes back, returnedData keeps the value it had on entry. A DBNull
-                // column makes the cast throw.
+                // column makes the cast throw; the reader is closed either way.
                 SqlDataReader rea = cmd.ExecuteReader(CommandBehavior.SingleRow);
-
-                if (rea.Read())
+                try
                 {
-                    returnedData = (Type)rea[0];
+                    if (rea.Read())
+                    {
+                        returnedData = (Type)rea[0];
+                    }
+                    while (rea.Read()) ;
                 }
-                while (rea.Read()) ;
-                rea.Close();
+                finally
+                {
+                    rea.Close();
+                }
             }
 
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using TaltaBex;
@@ -568,6 +569,16 @@ namespace TaltaBex.Tests
             Assert.Same(mac, store.GetPluginOverrideObject("plugin.a", "RoyalRDSConnection"));
             Assert.Null(store.GetPluginOverrideObject("plugin.a", "RoyalCredential"));
             Assert.Equal(0, store.GetConnectionCount());
+        }
+
+        [Fact]
+        public void DataAccessLayerOpensAgainAfterAFailedOpen()
+        {
+            // Nothing listens on port 1 of this machine, so each open fails at once.
+            var layer = new DataAccessLayer(new RoyalDatabaseConnectionInfo("localhost,1", additionalConnectionInfo: "Connect Timeout=2"));
+
+            Assert.Throws<SqlException>(() => layer.Connection);
+            Assert.Throws<SqlException>(() => layer.Connection);
         }
     }
 }
