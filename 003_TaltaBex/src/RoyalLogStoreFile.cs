@@ -23,6 +23,12 @@ namespace TaltaBex
         private int m_entriesAddedSinceLastSave;
         private DateTime m_dateLastSaved;
         /// <summary>
+        /// Counted apart from the save counters, which every save resets, so a new-file threshold
+        /// larger than the save threshold is still reached.
+        /// </summary>
+        private int m_entriesAddedSinceNewFile;
+        private DateTime m_dateNewFileStarted;
+        /// <summary>
         /// Tracks the last entry written so that a new file can start with the entries after it.
         /// </summary>
         private RoyalLogEntry m_lastSavedEntry;
@@ -75,6 +81,8 @@ namespace TaltaBex
             // Starts the minute count at construction, so a Minutes threshold counts from when the
             // store was created until the first save.
             m_dateLastSaved = DateTime.Now;
+            m_entriesAddedSinceNewFile = 0;
+            m_dateNewFileStarted = m_dateLastSaved;
             m_lastSavedEntry = null;
         }
 
@@ -89,6 +97,7 @@ namespace TaltaBex
             RaiseLogEntryAdded(logEntry);
 
             m_entriesAddedSinceLastSave++;
+            m_entriesAddedSinceNewFile++;
             // Save() here is the non-forced path, so only OnExitOr thresholds can trigger a write
             // per entry.
             Save();
@@ -138,10 +147,10 @@ namespace TaltaBex
         #region Save
         /// <summary>
         /// Shared by the save and the new-file decisions: a forced call always passes for OnExit
-        /// modes, and only OnExitOr also checks an entry count or elapsed minutes against the
-        /// threshold.
+        /// modes, and only OnExitOr also checks the given entry count or the minutes since the
+        /// given time against the threshold.
         /// </summary>
-        private bool ShouldSaveOrCreateNewFile(bool saveInAnyCase, LoggingMode mode, LoggingUnit unit, int treshhold)
+        private bool ShouldSaveOrCreateNewFile(bool saveInAnyCase, LoggingMode mode, LoggingUnit unit, int treshhold, int entriesAdded, DateTime countedSince)
         {
             if ((mode == LoggingMode.OnExit || mode == LoggingMode.OnExitOr) && saveInAnyCase)
             {
@@ -152,11 +161,11 @@ namespace TaltaBex
             {
                 // A threshold of 0 or less passes on every check, so each added entry triggers a
                 // save.
-                if (unit == LoggingUnit.LogEntries && m_entriesAddedSinceLastSave >= treshhold)
+                if (unit == LoggingUnit.LogEntries && entriesAdded >= treshhold)
                 {
                     return true;
                 }
-                if (unit == LoggingUnit.Minutes && (DateTime.Now.Subtract(m_dateLastSaved).TotalMinutes >= treshhold))
+                if (unit == LoggingUnit.Minutes && (DateTime.Now.Subtract(countedSince).TotalMinutes >= treshhold))
                 {
                     return true;
                 }
@@ -167,13 +176,13 @@ namespace TaltaBex
 
         private bool ShouldSave(bool saveInAnyCase)
         {
-            bool shouldSave = ShouldSaveOrCreateNewFile(saveInAnyCase, SaveToFileMode, SaveToFileUnit, SaveToFileTreshhold);
+            bool shouldSave = ShouldSaveOrCreateNewFile(saveInAnyCase, SaveToFileMode, SaveToFileUnit, SaveToFileTreshhold, m_entriesAddedSinceLastSave, m_dateLastSaved);
             return shouldSave;
         }
 
         private bool ShouldCreateNewFile(bool saveInAnyCase)
         {
-            bool shouldCreateNewFile = ShouldSaveOrCreateNewFile(saveInAnyCase, NewFileMode, NewFileUnit, NewFileTreshhold);
+            bool shouldCreateNewFile = ShouldSaveOrCreateNewFile(saveInAnyCase, NewFileMode, NewFileUnit, NewFileTreshhold, m_entriesAddedSinceNewFile, m_dateNewFileStarted);
             return shouldCreateNewFile;
         }
 
@@ -335,14 +344,23 @@ namespace TaltaBex
                 if (entriesToSave.Count > 0)
                 {
                     XmlSerializer serializer = new XmlSerializer(entriesToSave.GetType());
-                    using (TextWriter writer = new StreamWriter(logFileFullName))
+                    // Held as Add holds it, so no entry is added while the list is written.
+                    lock (((ICollection)Entries).SyncRoot)
                     {
-                        serializer.Serialize(writer, entriesToSave);
-                        writer.Close();
+                        using (TextWriter writer = new StreamWriter(logFileFullName))
+                        {
+                            serializer.Serialize(writer, entriesToSave);
+                            writer.Close();
+                        }
                     }
 
                     m_entriesAddedSinceLastSave = 0;
                     m_dateLastSaved = DateTime.Now;
+                    if (shouldCreateNewFile)
+                    {
+                        m_entriesAddedSinceNewFile = 0;
+                        m_dateNewFileStarted = m_dateLastSaved;
+                    }
                     if (entriesToSave.Count > 0)
                     {
                         m_lastSavedEntry = entriesToSave[entriesToSave.Count - 1];

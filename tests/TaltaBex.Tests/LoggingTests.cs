@@ -170,6 +170,12 @@ namespace TaltaBex.Tests
             plain.Add("entry");
             plain.Save(true);
             Assert.Matches(@"^plain\d{14}\.rtsl$", Path.GetFileName(plain.CurrentLogFileFullName));
+
+            // A new file every third entry, with a save after each entry.
+            var counted = new RoyalLogStoreFile { LogFilePath = TestStore.TempFolder(), SaveToFileMode = LoggingMode.OnExitOr, SaveToFileUnit = LoggingUnit.LogEntries, SaveToFileTreshhold = 1, NewFileMode = LoggingMode.OnExitOr, NewFileUnit = LoggingUnit.LogEntries, NewFileTreshhold = 3 };
+            for (int i = 0; i < 4; i++)
+                counted.Add("counted " + i);
+            Assert.Equal(new[] { "counted 2", "counted 3" }, Messages(counted.SavedEntries));
         }
 
         [Fact]
