@@ -58,9 +58,9 @@ namespace TaltaBex
 		{
 			try
 			{
-				// Dispatch uses the runtime type of _value, so a reference type with no default
-				// set (null _value) throws here and the call fails.
-				switch (this._value.GetType().ToString())
+				// Dispatch uses the property's value type, so a reference type with no default
+				// set (null _value) decodes too.
+				switch (typeof(ValueType).ToString())
 				{
 					case "System.Double":
 						if (kvString == string.Empty)
@@ -69,19 +69,19 @@ namespace TaltaBex
 							// read back the same.
 							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
-						return (ValueType)((object)double.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+						return (ValueType)((object)double.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString), CultureInfo.InvariantCulture));
 					case "System.Single":
 						if (kvString == string.Empty)
 						{
 							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
-						return (ValueType)((object)float.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+						return (ValueType)((object)float.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString), CultureInfo.InvariantCulture));
 					case "System.Decimal":
 						if (kvString == string.Empty)
 						{
 							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
-						return (ValueType)((object)decimal.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+						return (ValueType)((object)decimal.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString), CultureInfo.InvariantCulture));
 					case "System.Byte":
 						if (kvString == string.Empty)
 						{
@@ -95,9 +95,9 @@ namespace TaltaBex
 						{
 							return (ValueType)Convert.ChangeType(NullNumber, _value.GetType());
 						}
-						// Int16 and Int64 are parsed as int, so values outside the Int32 range
-						// throw.
-						return (ValueType)((object)int.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)));
+						// Parsed as long and converted to the property's type, so values outside
+						// that type's range throw.
+						return (ValueType)Convert.ChangeType(long.Parse(TEMPORARY_FIX_ForSwedishCultureInfoBugInMonoFramework(kvString)), _value.GetType());
 					case "System.Guid":
 						if (kvString == string.Empty)
 						{
@@ -192,12 +192,13 @@ namespace TaltaBex
 
 			switch (value.GetType().ToString())
 			{
+				// Written as they are parsed, in the invariant culture.
 				case "System.Single":
-					return value.ToString();
+					return ((float)(object)value).ToString(CultureInfo.InvariantCulture);
 				case "System.Double":
-					return value.ToString();
+					return ((double)(object)value).ToString(CultureInfo.InvariantCulture);
 				case "System.Decimal":
-					return value.ToString();
+					return ((decimal)(object)value).ToString(CultureInfo.InvariantCulture);
 				case "System.Int16":
 					return value.ToString();
 				case "System.Int32":
@@ -256,14 +257,16 @@ namespace TaltaBex
 
 			StringBuilder stringBuilder = new StringBuilder(capacity);
 			stringBuilder.Append("{");
+			bool isFirstElement = true;
 			foreach (string x in sa)
 			{
-				// Length is 1 only right after the opening brace, so the separator goes before
-				// every element but the first.
-				if (stringBuilder.Length != 1)
+				// The separator goes before every element but the first, even after an empty
+				// first element.
+				if (!isFirstElement)
 				{
 					stringBuilder.Append("};{");
 				}
+				isFirstElement = false;
 
 				// Backslashes are escaped before braces so that the escape added for '{' is not
 				// doubled.
@@ -299,9 +302,13 @@ namespace TaltaBex
 			}
 			else
 			{
-				// Strips the outer braces; "{}" then decodes to one empty element, not to an empty
-				// array.
+				// Strips the outer braces; "{}", as an empty array is written, decodes to an
+				// empty array.
 				s = s.Substring(1, s.Length - 2);
+				if (s.Length == 0)
+				{
+					return new string[0];
+				}
 				string[] sa = s.Split(new string[] { "};{" }, StringSplitOptions.None);
 
 				for (int i = 0; i < sa.Length; i++)
@@ -340,6 +347,11 @@ namespace TaltaBex
 		/// <returns></returns>
 		private byte[] DecodeStringToByteArray(string s)
 		{
+			// An empty string is an empty array, as the encoding writes it.
+			if (s.Length == 0)
+			{
+				return new byte[0];
+			}
 			string[] sa = s.Split(new Char[] { ';' });
 			byte[] ba = new byte[sa.Length];
             for (int i = 0; i < ba.Length; i++)
@@ -368,9 +380,9 @@ namespace TaltaBex
 		{
 			get
 			{
-				// With inheritance active the answer comes from the parent, ignoring any locally
-				// stored value.
-				if (this.InheritFromParent && this._hostingObject.ParentID != Guid.Empty)
+				// With inheritance active the answer comes from the parent, when it is found,
+				// ignoring any locally stored value.
+				if (this.InheritFromParent && this._hostingObject.ParentID != Guid.Empty && this._hostingObject.GetParent() != null)
 				{
 					return this._hostingObject.GetParent().GetPropertyIsThereAValueByName(_propertyInfo.Name);
 				}

@@ -666,7 +666,9 @@ namespace TaltaBex
                         RoyalBase foundBaseObject = GetObjectByID(loadedObject.ID, ObjectScopes.IncludeTrashcan);
                         if (foundBaseObject == null)
                         {
-                            if (loadedObject.ParentID != trashcanID)
+                            // Before the trashcan is read its id is still empty, which an empty
+                            // parent id must not match.
+                            if (trashcanID == Guid.Empty || loadedObject.ParentID != trashcanID)
                             {
                                 if (loadedObject.ParentID != dallaRex.ID && loadedObject.ParentID != Guid.Empty)
                                 {

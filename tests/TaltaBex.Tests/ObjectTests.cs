@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CytaTro.Utils;
@@ -64,6 +65,39 @@ namespace TaltaBex.Tests
             var settings = (RoyalApplicationSetting)store.CreateNewRoyalObjectByName("RoyalApplicationSetting");
             Assert.True(settings.SetPropertyValueByName("TreeFontSize", ""));
             Assert.Equal(0d, settings.TreeFontSize);
+        }
+
+        [Fact]
+        public void StoredTextReadsBackForEachValueType()
+        {
+            var folder = Connections(out RoyalStore store, out DallaRex document);
+            var web = TestStore.Add<RoyalWebConnection>(store, folder, "RoyalWebConnection", "Web");
+            var small = new RoyalProperty<short>(web, "Small") { DefaultValue = 0 };
+            var large = new RoyalProperty<long>(web, "Large") { DefaultValue = 0 };
+            var note = new RoyalProperty<string>(web, "Note");
+            Assert.True(web.SetPropertyValueByName("Small", "-12"));
+            Assert.Equal((short)-12, small.Value);
+            Assert.True(web.SetPropertyValueByName("Large", "5000000000"));
+            Assert.Equal(5000000000L, large.Value);
+            Assert.True(web.SetPropertyValueByName("Note", "stored"));
+            Assert.Equal("stored", note.Value);
+
+            // Written under one culture, read under another.
+            var written = (RoyalApplicationSetting)store.CreateNewRoyalObjectByName("RoyalApplicationSetting");
+            var read = (RoyalApplicationSetting)store.CreateNewRoyalObjectByName("RoyalApplicationSetting");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                written.TreeFontSize = 9.5;
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                Assert.True(read.SetPropertyValueByName("TreeFontSize", written.KeyValueStoreGet("TreeFontSize")));
+                Assert.Equal(9.5, read.TreeFontSize);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
