@@ -7,6 +7,10 @@ namespace TaltaBex
     /// Base for document items that hold configuration rather than connections. It cannot hold
     /// children, cannot be connected and cannot be sorted, but it can be edited.
     /// </summary>
+    /// <remarks>
+    /// Base for leaf entries that can be edited but cannot connect, cannot hold children and are
+    /// never reported as connected.
+    /// </remarks>
     public partial class RoyalConfigElement : RoyalBase
     {
         #region Constants

@@ -7,6 +7,10 @@ namespace TaltaBex
     /// Event data shared by document events, progress reports and credential prompts; only the
     /// fields relevant to a given event are set.
     /// </summary>
+    /// <remarks>
+    /// Carries the object, store, document or folder for an event, plus cancel, command, progress
+    /// and password encryption fields.
+    /// </remarks>
     public partial class RoyalEventArgs : EventArgs
     {
         private RoyalStore _RoyalStore = null;

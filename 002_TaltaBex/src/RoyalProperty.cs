@@ -11,6 +11,10 @@ namespace TaltaBex
 	/// <summary>
 	/// Basic class for a RoyalProperty, a template for all other RoyalPropertyTypes
 	/// </summary>
+	/// <remarks>
+	/// Typed setting that decodes lazily from the host's key-value store, can take its value from
+	/// the parent folder and substitutes variables in strings.
+	/// </remarks>
 	/// <typeparam name="ValueType"></typeparam>
 	public partial class RoyalProperty<ValueType> : RoyalPropertyBase
 	{

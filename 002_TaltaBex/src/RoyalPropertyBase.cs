@@ -6,6 +6,10 @@ namespace TaltaBex
 	/// <summary>
 	/// RoyalPropertyBase - base class for the Properties of a RoyalObject
 	/// </summary>
+	/// <remarks>
+	/// Base for one typed setting stored as a string in its host's key-value store; metadata lives
+	/// in a shared PropertyInfo.
+	/// </remarks>
 	public partial class RoyalPropertyBase {
 		#region Constants
 

@@ -3,6 +3,9 @@ using System.Security.Cryptography;
 
 namespace TaltaBex
 {
+	/// <summary>
+	/// Holds a list of properties that is created empty here; nothing shown adds to it or reads it.
+	/// </summary>
 	public partial class RoyalPropertyCollection
 	{
 		#region Private Accessors
