@@ -561,7 +561,7 @@ namespace TaltaBex
         public override string ObjectTypeShort { get { return ObjectTypeShortName; } }
         public override string ObjectType
         {
-            get { return "RoyalSSHConnection"; }
+            get { return ObjectTypeName; }
         }
     }
 
@@ -575,7 +575,7 @@ namespace TaltaBex
         public override string ObjectTypeShort { get { return ObjectTypeShortName; } }
         public override string ObjectType
         {
-            get { return "RoyalVNCConnection"; }
+            get { return ObjectTypeName; }
         }
     }
 

@@ -174,7 +174,7 @@ namespace TaltaBex
             _WorkingDirectory.SortOrder = 30;
 
             _CredentialMode = new RoyalProperty<int>(this, "CredentialMode", false);
-            _CredentialMode.DefaultValue = 0;
+            _CredentialMode.DefaultValue = CredentialModes.None;
             _CredentialMode.Category = "Credential";
             _CredentialMode.FriendlyName = "Credential Mode";
             _CredentialMode.SortOrder = 10;

@@ -495,7 +495,7 @@ namespace TaltaBex
 
             _CredentialMode = new RoyalProperty<int>(this, "CredentialMode", _CredentialFormParent, false)
             {
-                DefaultValue = 0,
+                DefaultValue = CredentialModes.None,
                 Category = "Credential",
                 FriendlyName = "Credential Mode",
                 SortOrder = 40,

@@ -54,17 +54,17 @@ namespace TaltaBex
             CurrentUser.PasswordHash = passwordHash;
         }
 
-        public List<Type> GetRoyalObject<Type>() where Type : RoyalBase
+        public List<T> GetRoyalObjects<T>() where T : RoyalBase
         {
-            List<Type> returnObjects = new List<Type>();
+            List<T> returnObjects = new List<T>();
             foreach (DallaRex doc in DallaRexs)
             {
-                returnObjects.AddRange(doc.GetRoyalObject<Type>());
+                returnObjects.AddRange(doc.GetRoyalObject<T>());
             }
             return returnObjects;
         }
 
-        public List<RoyalBase> GetAllChildObjects(Guid royalObjectID)
+        public List<RoyalBase> GetChildObjects(Guid royalObjectID)
         {
             RoyalBase rootObject = GetObjectByID(royalObjectID);
             if (rootObject is RoyalFolder) return ((RoyalFolder)rootObject).GetChildren(false);
@@ -660,7 +660,7 @@ namespace TaltaBex
             List<T> returnList = new List<T>();
             foreach (RoyalBase royalObject in _royalObjectCache.Values)
             {
-                if (royalObject is T && royalObject.ObjectSpecialUsage != "Template" && royalObject.GetDocument() == doc)
+                if (royalObject is T && royalObject.ObjectSpecialUsage != RoyalBase.SpecialUsageTemplate && royalObject.GetDocument() == doc)
                 {
                     returnList.Add((T)royalObject);
                 }

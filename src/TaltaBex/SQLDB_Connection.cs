@@ -51,7 +51,7 @@ namespace TaltaBex
         /// Integrated security is on by default, so UserName and Password are used only when it is
         /// passed as false.
         /// </summary>
-        public RoyalDatabaseConnectionInfo(string server, string database = "RoyalServerDatabase", bool integratedSecurity = true, string userName = "", string password = "", string additionalConnectionInfo = "")
+        public RoyalDatabaseConnectionInfo(string server, string database = RoyalStore.DEFAULT_ROYAL_DATABASE_NAME, bool integratedSecurity = true, string userName = "", string password = "", string additionalConnectionInfo = "")
         {
             Server = server;
             Database = database;
@@ -101,25 +101,25 @@ namespace TaltaBex
                 // reference.
                 if (_Connection == null)
                 {
-                    SqlConnectionStringBuilder myConnectionString = new SqlConnectionStringBuilder(ConnectionInfo.AdditionalConnectionInfo);
+                    SqlConnectionStringBuilder connectionStringBuilder = new SqlConnectionStringBuilder(ConnectionInfo.AdditionalConnectionInfo);
                     // The application name is replaced only when AdditionalConnectionInfo left it
                     // at the builder's default. An explicit name supplied there is kept.
-                    if (myConnectionString.ApplicationName == new SqlConnectionStringBuilder().ApplicationName)
-                        myConnectionString.ApplicationName = "DradaVik Data Access Layer";
+                    if (connectionStringBuilder.ApplicationName == new SqlConnectionStringBuilder().ApplicationName)
+                        connectionStringBuilder.ApplicationName = "DradaVik Data Access Layer";
 
                     // These values are assigned after parsing AdditionalConnectionInfo, so they
                     // override any matching keys it contains.
-                    myConnectionString.IntegratedSecurity = ConnectionInfo.IntegratedSecurity;
+                    connectionStringBuilder.IntegratedSecurity = ConnectionInfo.IntegratedSecurity;
                     if (!ConnectionInfo.IntegratedSecurity)
                     {
-                        myConnectionString.UserID = ConnectionInfo.UserName;
-                        myConnectionString.Password = ConnectionInfo.Password;
+                        connectionStringBuilder.UserID = ConnectionInfo.UserName;
+                        connectionStringBuilder.Password = ConnectionInfo.Password;
                     }
 
-                    myConnectionString.InitialCatalog = ConnectionInfo.Database;
-                    myConnectionString.DataSource = ConnectionInfo.Server;
+                    connectionStringBuilder.InitialCatalog = ConnectionInfo.Database;
+                    connectionStringBuilder.DataSource = ConnectionInfo.Server;
 
-                    _Connection = new SqlConnection(myConnectionString.ConnectionString);
+                    _Connection = new SqlConnection(connectionStringBuilder.ConnectionString);
                     // The handler is attached before Open so that a failure or close is seen from
                     // the start. Open failures propagate to the caller and leave no connection
                     // behind, so the next read tries again.
@@ -183,7 +183,7 @@ namespace TaltaBex
         /// With DataSet or DataTable, returnedData must already be an instance; it is filled in
         /// place. For any other type, the first column of the first row is cast to that type.
         /// </summary>
-        public void ExecuteSPInto<Type>(string storedProcName, ref Type returnedData, params System.Data.SqlClient.SqlParameter[] parameters)
+        public void ExecuteSPInto<T>(string storedProcName, ref T returnedData, params System.Data.SqlClient.SqlParameter[] parameters)
         {
             SqlCommand cmd = new SqlCommand(storedProcName, Connection);
             if (parameters != null)
@@ -193,14 +193,14 @@ namespace TaltaBex
 
             cmd.CommandType = CommandType.StoredProcedure;
 
-            if (typeof(Type) == typeof(System.Data.DataSet))
+            if (typeof(T) == typeof(System.Data.DataSet))
             {
                 SqlDataAdapter dap = new SqlDataAdapter(cmd);
                 // A null returnedData makes the "as" result null, and Fill then fails.
                 System.Data.DataSet tempDataSet = returnedData as System.Data.DataSet;
                 dap.Fill(tempDataSet);
             }
-            else if (typeof(Type) == typeof(System.Data.DataTable))
+            else if (typeof(T) == typeof(System.Data.DataTable))
             {
                 SqlDataAdapter dap = new SqlDataAdapter(cmd);
                 System.Data.DataTable tempDataTable = returnedData as System.Data.DataTable;
@@ -210,18 +210,18 @@ namespace TaltaBex
             {
                 // When no row comes back, returnedData keeps the value it had on entry. A DBNull
                 // column makes the cast throw; the reader is closed either way.
-                SqlDataReader rea = cmd.ExecuteReader(CommandBehavior.SingleRow);
+                SqlDataReader reader = cmd.ExecuteReader(CommandBehavior.SingleRow);
                 try
                 {
-                    if (rea.Read())
+                    if (reader.Read())
                     {
-                        returnedData = (Type)rea[0];
+                        returnedData = (T)reader[0];
                     }
-                    while (rea.Read()) ;
+                    while (reader.Read()) ;
                 }
                 finally
                 {
-                    rea.Close();
+                    reader.Close();
                 }
             }
 
