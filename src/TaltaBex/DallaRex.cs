@@ -83,16 +83,16 @@ namespace TaltaBex
         public List<RoyalPasswordProperty> GetAllPasswordProperties()
         {
             //Collect the password properties of all children, including the trashcan
-            List<RoyalPasswordProperty> webportalPasswordPropertyList = new List<RoyalPasswordProperty>();
+            List<RoyalPasswordProperty> passwordPropertyList = new List<RoyalPasswordProperty>();
 
             // Includes trashed objects, but GetChildren still leaves out application settings and
             // ad hoc folders without connections, so their password properties are not collected.
             List<RoyalBase> roObjects = GetChildren(true, ObjectScopes.IncludeTrashcan);
             foreach (RoyalBase royObject in roObjects)
             {
-                webportalPasswordPropertyList.AddRange(royObject.RegisteredPasswordProperties.Values);
+                passwordPropertyList.AddRange(royObject.RegisteredPasswordProperties.Values);
             }
-            return webportalPasswordPropertyList;
+            return passwordPropertyList;
         }
 
         RoyalTrash _trashcan;
@@ -108,26 +108,26 @@ namespace TaltaBex
         private RoyalTrash GetTrashcan()
         {
             RoyalTrash retval = null;
-            RoyalTrash child2;
+            RoyalTrash trashcan;
             // GetChildren returns a new list, so the deletions below do not disturb this
             // enumeration.
             foreach (RoyalBase child in GetChildren(false, ObjectScopes.IncludeTrashcan))
             {
                 if (child is RoyalTrash)
                 {
-                    child2 = (RoyalTrash)child;
+                    trashcan = (RoyalTrash)child;
                     // Only one trashcan is kept. The contents of each extra one are moved into the
                     // first one found, and the extra trashcan is then deleted.
                     if (retval != null)
                     {
-                        foreach (RoyalBase trashChildren in child2.GetChildren(false, ObjectScopes.IncludeTrashcan))
+                        foreach (RoyalBase trashChildren in trashcan.GetChildren(false, ObjectScopes.IncludeTrashcan))
                         {
-                            GetStore().MoveTo(trashChildren, (RoyalFolder)retval, Guid.Empty);
+                            GetStore().MoveTo(trashChildren, retval, Guid.Empty);
                         }
-                        GetStore().DeleteRoyalObject(child2);
+                        GetStore().DeleteRoyalObject(trashcan);
                     }
                     else
-                        retval = child2;
+                        retval = trashcan;
                 }
             }
             if (retval == null)

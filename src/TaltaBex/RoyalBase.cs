@@ -839,7 +839,7 @@ namespace TaltaBex
             return (RoyalFolder)this._royalStore.GetObjectByID(this._parentID.Value, ObjectScopes.IncludeTrashcan);
 		}
 
-		// check if the parent is the folder or a sytblwe child ofthe folder
+		// check if the parent is the folder or a descendant of the folder
 		public bool IsInFolder(RoyalFolder folder)
 		{
 			RoyalBase cur = this;
@@ -848,7 +848,7 @@ namespace TaltaBex
 			while ((parent = cur.GetParent()) != null)
 			{
 				cur = parent;
-				if (folder == (RoyalFolder)cur)
+				if (folder == cur)
 				{
                     return(true);
 				}
@@ -1913,11 +1913,11 @@ namespace TaltaBex
                 {
                     RoyalObject currentObject = (RoyalObject)this;
 
-                    var credentialObject = GetStore().GetObjectByID(currentObject.PreConnectTaskId, ObjectScopes.ExcludeTrashcan) as RoyalTask;
+                    var taskObject = GetStore().GetObjectByID(currentObject.PreConnectTaskId, ObjectScopes.ExcludeTrashcan) as RoyalTask;
 
-                    if (credentialObject != null)
+                    if (taskObject != null)
                     {
-                        return credentialObject.Name;
+                        return taskObject.Name;
                     }
                     else
                     {
@@ -1939,11 +1939,11 @@ namespace TaltaBex
                 {
                     RoyalObject currentObject = (RoyalObject)this;
 
-                    var credentialObject = GetStore().GetObjectByID(currentObject.PostDisconnectTaskId, ObjectScopes.ExcludeTrashcan) as RoyalTask;
+                    var taskObject = GetStore().GetObjectByID(currentObject.PostDisconnectTaskId, ObjectScopes.ExcludeTrashcan) as RoyalTask;
 
-                    if (credentialObject != null)
+                    if (taskObject != null)
                     {
-                        return credentialObject.Name;
+                        return taskObject.Name;
                     }
                     else
                     {

@@ -42,17 +42,17 @@ namespace TaltaBex
         /// <summary>
         /// Whether this object has any object of the given type as a child
         /// </summary>
-        public bool HasChildredOfType<Type>() where Type : RoyalBase
+        public bool HasChildredOfType<T>() where T : RoyalBase
         {
             // Searches depth-first through every descendant folder, including the trashcan and ad
             // hoc folders, and stops at the first match.
             foreach (RoyalBase child in this._royalObjects)
             {
-                if (child is Type)
+                if (child is T)
                     return true;
                 if (child is RoyalFolder)
                 {
-                    if (((RoyalFolder)child).HasChildredOfType<Type>())
+                    if (((RoyalFolder)child).HasChildredOfType<T>())
                         return true;
                 }
             }
@@ -435,20 +435,20 @@ namespace TaltaBex
         /// <summary>
         /// Get all the subobjects in this folder of given types
         /// </summary>
-        public List<Type> GetRoyalObject<Type>(ObjectScopes objectScope = ObjectScopes.ExcludeTrashcan) where Type : RoyalBase
+        public List<T> GetRoyalObjects<T>(ObjectScopes objectScope = ObjectScopes.ExcludeTrashcan) where T : RoyalBase
         {
             //We dont want to break the royalObject while it is being enumerated, so we work on a copy (array) of the the List
-            List<Type> list = new List<Type>();
+            List<T> list = new List<T>();
             foreach (RoyalBase child in _royalObjects.ToArray())
             {
                 // When trash is excluded, a trashed child is skipped together with its whole
                 // subtree.
                 if (objectScope != ObjectScopes.ExcludeTrashcan || !child.IsInTrash())
                 {
-                    if (child is Type)
-                        list.Add((Type)child);
+                    if (child is T)
+                        list.Add((T)child);
                     if (child is RoyalFolder)
-                        list.AddRange(((RoyalFolder)child).GetRoyalObject<Type>(objectScope));
+                        list.AddRange(((RoyalFolder)child).GetRoyalObjects<T>(objectScope));
                 }
             }
             return list;

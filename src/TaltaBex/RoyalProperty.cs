@@ -584,7 +584,7 @@ namespace TaltaBex
 		/// </summary>
 		/// <param name="hostingObject"></param>
 		/// <param name="name"></param>
-		public RoyalProperty(RoyalBase hostingObject, string name, bool isCredential = false) : base(hostingObject, name, isCredential)
+		public RoyalProperty(RoyalBase hostingObject, string name, bool isPassword = false) : base(hostingObject, name, isPassword)
 		{
 			this._defaultValueSet = false;
 		}
@@ -596,7 +596,7 @@ namespace TaltaBex
 		/// <param name="hostingObject"></param>
 		/// <param name="name"></param>
 		/// <param name="inheritformParentProperty"></param>
-		public RoyalProperty(RoyalBase hostingObject, string name, RoyalProperty<bool> inheritformParentProperty, bool isCredential = false) : base(hostingObject, name, isCredential)
+		public RoyalProperty(RoyalBase hostingObject, string name, RoyalProperty<bool> inheritformParentProperty, bool isPassword = false) : base(hostingObject, name, isPassword)
 		{
 			this._defaultValueSet = false;
 			this._inheritFromParent = inheritformParentProperty;

@@ -62,7 +62,7 @@ namespace TaltaBex
 		public string Category { get { return _propertyInfo.Category; } set { _propertyInfo.Category = value; } }
 		public bool IsCommonField { get { return _propertyInfo.IsCommonField; } set { _propertyInfo.IsCommonField = value; } }
 		public bool IsHiddenProperty { get { return _propertyInfo.IsHiddenProperty; } set { _propertyInfo.IsHiddenProperty = value; } }
-		public bool IsCredential { get; set; }
+		public bool IsPassword { get; set; }
 		public bool IsModified { get { return _isModified; } }
 		public bool SkipIsModifiedCheck { get { return _skipIsModifiedCheck; } set { _skipIsModifiedCheck = value; } }
 		#endregion
@@ -75,7 +75,7 @@ namespace TaltaBex
 		/// </summary>
 		/// <param name="hostingObject"></param>
 		/// <param name="name"></param>
-		protected RoyalPropertyBase(RoyalBase hostingObject, string name, bool isCredential = false)
+		protected RoyalPropertyBase(RoyalBase hostingObject, string name, bool isPassword = false)
 		{
 			// PropertyInfo must exist before the accessors below are used, since Name, Category
 			// and the others forward to it.
@@ -85,10 +85,10 @@ namespace TaltaBex
 			this._isInitialized = false;
 			this._isModified = false;
 			this._skipIsModifiedCheck = false;
-			this.IsCredential = isCredential;
+			this.IsPassword = isPassword;
 
 			// Register us at our hosting object
-			this._hostingObject.RegisterProperty(this, name, isCredential);
+			this._hostingObject.RegisterProperty(this, name, isPassword);
 		}
 		#endregion
 

@@ -59,7 +59,7 @@ namespace TaltaBex
             List<T> returnObjects = new List<T>();
             foreach (DallaRex doc in DallaRexs)
             {
-                returnObjects.AddRange(doc.GetRoyalObject<T>());
+                returnObjects.AddRange(doc.GetRoyalObjects<T>());
             }
             return returnObjects;
         }

@@ -149,12 +149,12 @@ namespace TaltaBex
                 foreach (ObjectCreateInfo oci in roObjectList)
                 {
                     Guid oid = Guid.Parse(oci.ObjectID);
-                    DallaRex openoDoc = GetObjectByID(oid, ObjectScopes.IncludeTrashcan) as DallaRex;
+                    DallaRex openDocument = GetObjectByID(oid, ObjectScopes.IncludeTrashcan) as DallaRex;
                     List<ObjectCreateInfo> newObjectList = new List<ObjectCreateInfo>();
                     #region if document is already open - move it to the new object list
-                    if (openoDoc != null)
+                    if (openDocument != null)
                     {
-                        ea = new RoyalEventArgs(openoDoc);
+                        ea = new RoyalEventArgs(openDocument);
                         RaiseDocumentAlreadyOpen(ea);
                         if (ea.Cancel)
                             throw new Exception("Document already loaded");
@@ -177,14 +177,14 @@ namespace TaltaBex
                             rbo = GetObjectByID(Guid.Parse(kvp.ObjectID), ObjectScopes.IncludeTrashcan);
                             if (rbo != null)
                             {
+                                bool assignNewId = false;
                                 bool skipObject = false;
-                                bool skipId = false;
                                 // A folder that clashes with an open object always gets a new id
                                 // without asking the handler. Other clashing objects go to the
                                 // DuplicateObjectDuringLoad handler.
                                 if (rbo is RoyalFolder)
                                 {
-                                    skipObject = true;                                    
+                                    assignNewId = true;                                    
                                 }
                                 else
                                 {
@@ -199,18 +199,18 @@ namespace TaltaBex
                                         if (ea.Command == "StopLoad")
                                             throw new Exception("Duplicate Object ID during Load");
                                         else
-                                            skipId = true;
+                                            skipObject = true;
                                     }
                                     else
                                     {
-                                        skipObject = true;                                        
+                                        assignNewId = true;                                        
                                     }
                                 }
-                                if (skipObject)
+                                if (assignNewId)
                                 {
                                     newObjectList.Add(new ObjectCreateInfo { ObjectID = kvp.ObjectID, ObjectType = kvp.Value});
                                 }
-                                if (skipId)
+                                if (skipObject)
                                 {
                                     objectIdsToSkip.Add(kvp.ObjectID);
                                 }
@@ -603,11 +603,11 @@ namespace TaltaBex
                 #endregion
                 #region The Merge
                 RoyalBase loadedObject = null;
-                IEnumerable<ObjectCreateInfo> opmList = from RoyalObjectList in documentKeyValuePairList.AsEnumerable()
+                IEnumerable<ObjectCreateInfo> objectsToMerge = from RoyalObjectList in documentKeyValuePairList.AsEnumerable()
                                                         where RoyalObjectList.Key == "RoyalObjectType"
                                                         select new ObjectCreateInfo { ObjectID = RoyalObjectList.ObjectID, ObjectType = RoyalObjectList.Value };
 
-                int objectCount = opmList.Count();
+                int objectCount = objectsToMerge.Count();
                 int currObjectCount = 0;
                 Dictionary<string, List<DocumentKeyValuePair>> dcKeyValuePairs = new Dictionary<string, List<DocumentKeyValuePair>>();
                 foreach (DocumentKeyValuePair dc in documentKeyValuePairList)
@@ -622,17 +622,17 @@ namespace TaltaBex
                 }
                 RoyalEventArgs ea = new RoyalEventArgs(null);
 
-                foreach (ObjectCreateInfo oChanges in opmList)
+                foreach (ObjectCreateInfo objectToMerge in objectsToMerge)
                 {
                     currObjectCount++;
-                    if (oChanges.ObjectType == "DallaRex")
+                    if (objectToMerge.ObjectType == "DallaRex")
                         loadedObject = documentToMergeFrom;
                     else
-                        loadedObject = CreateNewRoyalObjectByName(oChanges.ObjectType);
+                        loadedObject = CreateNewRoyalObjectByName(objectToMerge.ObjectType);
 
 
                     List<DocumentKeyValuePair> keyValuePair = null;
-                    if (dcKeyValuePairs.TryGetValue(oChanges.ObjectID, out keyValuePair))
+                    if (dcKeyValuePairs.TryGetValue(objectToMerge.ObjectID, out keyValuePair))
                     {
                         foreach (DocumentKeyValuePair keyValuePairTemp in keyValuePair)
                         {
@@ -949,7 +949,7 @@ namespace TaltaBex
             object countUpdateLockObject = new object();
             int numberOfPropertiesChangedTotal = 0;
             int numberOfObjectChanged = 0;
-            foreach (RoyalBase otc in objectsToEdit)
+            foreach (RoyalBase objectToEdit in objectsToEdit)
             {
                 numberOfPropertiesChanged = 0;
                 foreach (string key in containerObject.KeyValueStoreGetKeys())
@@ -961,13 +961,13 @@ namespace TaltaBex
                         // never overwritten by a bulk edit.
                         if (key != "ID" && key != "Created" && key != "CreatedBy" && key != "RoyalObjectType")
                         {
-                            if (otc.KeyValueStoreContainsKey(key))
+                            if (objectToEdit.KeyValueStoreContainsKey(key))
                             {
-                                otc.KeyValueStoreSet(key, containerObject.KeyValueStoreGet(key));
+                                objectToEdit.KeyValueStoreSet(key, containerObject.KeyValueStoreGet(key));
                             }
                             else
                             {
-                                otc.KeyValueStoreAdd(key, containerObject.KeyValueStoreGet(key));
+                                objectToEdit.KeyValueStoreAdd(key, containerObject.KeyValueStoreGet(key));
                             }
                             numberOfPropertiesChanged++;
                         }
@@ -976,11 +976,11 @@ namespace TaltaBex
                     {
                         if (propertiesToEdit.Contains(key))
                         {
-                            otc.SetPropertyValueByName(key, containerObject.GetPropertyValueByName(key));
+                            objectToEdit.SetPropertyValueByName(key, containerObject.GetPropertyValueByName(key));
                             numberOfPropertiesChanged++;
                         }
                     }
-                    otc.ReInitializeAllProperties();
+                    objectToEdit.ReInitializeAllProperties();
                 }
                 lock (countUpdateLockObject)
                 {
@@ -1630,8 +1630,8 @@ namespace TaltaBex
                 if (BaseClassName == "RoyalBase")
                     break;
             }
-            string[] bcnp = BaseClassName.Split('/');
-            return bcnp[bcnp.Length - 1];
+            string[] classNameParts = BaseClassName.Split('/');
+            return classNameParts[classNameParts.Length - 1];
         }
 
         /// <summary>
