@@ -890,7 +890,7 @@ namespace TaltaBex
             // Event Log writing starts enabled and turns off permanently for this instance after
             // the first failed write.
             m_canLogToEventLog = true;
-            m_eventLogSourceVerified = false;
+            m_eventSourceCreationTried = false;
             this.EventLogSourceName = "Royal TS V2 Application";
             this.EventLogName = "Royal TS";
 
@@ -965,9 +965,9 @@ namespace TaltaBex
         {
             // Source creation is tried only once per instance, even when it fails; without admin
             // rights it throws, and writing then relies on the source already existing.
-            if (m_eventLogSourceVerified == false)
+            if (m_eventSourceCreationTried == false)
             {
-                m_eventLogSourceVerified = true;
+                m_eventSourceCreationTried = true;
                 try
                 {
                     System.Diagnostics.EventLog.CreateEventSource(new System.Diagnostics.EventSourceCreationData(this.EventLogSourceName, this.EventLogName));
@@ -1019,7 +1019,7 @@ namespace TaltaBex
 
         #region [ Privates ]
         private bool m_canLogToEventLog;
-        private bool m_eventLogSourceVerified;
+        private bool m_eventSourceCreationTried;
         private string ExpandEventLogMessage(RoyalLogEntry logEntry)
         {
             // string.Format runs over the whole template, so literal braces in a custom template

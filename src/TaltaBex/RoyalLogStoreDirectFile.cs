@@ -142,8 +142,8 @@ namespace TaltaBex
             {
                 try
                 {
-                    string tmp = line.Replace(NEW_LINE_MARKER, "\r\n");
-                    RoyalLogEntry logItem = Deserialize<RoyalLogEntry>(tmp);
+                    string xml = line.Replace(NEW_LINE_MARKER, "\r\n");
+                    RoyalLogEntry logItem = Deserialize<RoyalLogEntry>(xml);
                     if (logItem != null)
                     {
                         entries.Add(logItem);

@@ -243,14 +243,14 @@ namespace TaltaBex
         private static string GetNextFilename(string pattern)
         {
             // Find out if there are any files with that format first
-            string tmp = string.Format(pattern, 1);
+            string firstFileName = string.Format(pattern, 1);
             // If formatting changes nothing, the pattern has no "{0}" and the search below could
             // not vary the name.
-            if (tmp == pattern)
+            if (firstFileName == pattern)
                 throw new ArgumentException("The pattern must include an index place-holder", "pattern");
 
-            if (!File.Exists(tmp))
-                return tmp; // short-circuit if no matches
+            if (!File.Exists(firstFileName))
+                return firstFileName; // short-circuit if no matches
 
             int min = 1, max = 2; // min is inclusive, max is exclusive/untested
 
