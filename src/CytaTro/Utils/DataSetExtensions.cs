@@ -8,18 +8,15 @@ namespace CytaTro.Utils {
 	static public class DataSetExtensions {
 		static public T TryGetValue<T>(this DataRow dataRow, string columnName, object defaultValue = null) {
 			try {
-				var value = (T)dataRow[columnName];
-				return value;
+				return (T)dataRow[columnName];
 			} catch (Exception) {
 				//// silence exceptions
 			}
 			// A default that cannot be cast to T gives default(T) instead of throwing.
 			try {
-				var value = (T)defaultValue;
-				return value;
+				return (T)defaultValue;
 			} catch (Exception) {
-				var value = default(T);
-				return value;
+				return default(T);
 			}
 		}
 

@@ -48,8 +48,7 @@ namespace CytaTro.Utils {
 		/// </summary>
 		public T TryGetValue<T>(string columnName, object defaultValue = null) {
 			try {
-				var value = (T)this[columnName];
-				return value;
+				return (T)this[columnName];
 			} catch (Exception) { }
 			return (T)defaultValue;
 		}

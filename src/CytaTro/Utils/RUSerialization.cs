@@ -12,16 +12,16 @@ namespace CytaTro.Utils {
 			byte[] enc = Encoding.UTF8.GetBytes(xml);
 
 			using (MemoryStream ms = new MemoryStream(enc))
-			using (var xmlReader = new StreamReader(ms)) {
-				return (T)xs.Deserialize(xmlReader);
+			using (var streamReader = new StreamReader(ms)) {
+				return (T)xs.Deserialize(streamReader);
 			}
 		}
 
 		public static string Serialize<T>(T obj) {
-			using (var stringWriter = new StreamWriter(new MemoryStream(), Encoding.UTF8)) {
+			using (var streamWriter = new StreamWriter(new MemoryStream(), Encoding.UTF8)) {
 				var xmlSerializer = new XmlSerializer(typeof(T));
-				xmlSerializer.Serialize(stringWriter, obj);
-				var bytes = ((MemoryStream)stringWriter.BaseStream).ToArray();
+				xmlSerializer.Serialize(streamWriter, obj);
+				var bytes = ((MemoryStream)streamWriter.BaseStream).ToArray();
 				// Trim removes the padding whitespace around the output; the UTF-8 preamble may
 				// remain at the start.
 				return Encoding.UTF8.GetString(bytes, 0, bytes.Length).Trim();

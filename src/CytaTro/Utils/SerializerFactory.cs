@@ -24,8 +24,7 @@ namespace CytaTro.Utils {
 				}
 
 				Type[] extraTypes = new Type[] { typeof(string[]), };
-				XmlSerializer newS = null;
-				newS = new XmlSerializer(t, extraTypes);
+				XmlSerializer newS = new XmlSerializer(t, extraTypes);
 				cache[t] = newS;
 				return newS;
 			}
