@@ -435,7 +435,7 @@ namespace TaltaBex
         /// <summary>
         /// Get all the subobjects in this folder of given types
         /// </summary>
-        public List<T> GetRoyalObjects<T>(ObjectScopes objectScope = ObjectScopes.ExcludeTrashcan) where T : RoyalBase
+        public List<T> GetRoyalObject<T>(ObjectScopes objectScope = ObjectScopes.ExcludeTrashcan) where T : RoyalBase
         {
             //We dont want to break the royalObject while it is being enumerated, so we work on a copy (array) of the the List
             List<T> list = new List<T>();
@@ -448,7 +448,7 @@ namespace TaltaBex
                     if (child is T)
                         list.Add((T)child);
                     if (child is RoyalFolder)
-                        list.AddRange(((RoyalFolder)child).GetRoyalObjects<T>(objectScope));
+                        list.AddRange(((RoyalFolder)child).GetRoyalObject<T>(objectScope));
                 }
             }
             return list;

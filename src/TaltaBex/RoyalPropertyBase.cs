@@ -62,7 +62,7 @@ namespace TaltaBex
 		public string Category { get { return _propertyInfo.Category; } set { _propertyInfo.Category = value; } }
 		public bool IsCommonField { get { return _propertyInfo.IsCommonField; } set { _propertyInfo.IsCommonField = value; } }
 		public bool IsHiddenProperty { get { return _propertyInfo.IsHiddenProperty; } set { _propertyInfo.IsHiddenProperty = value; } }
-		public bool IsPassword { get; set; }
+		public bool IsCredential { get; set; }
 		public bool IsModified { get { return _isModified; } }
 		public bool SkipIsModifiedCheck { get { return _skipIsModifiedCheck; } set { _skipIsModifiedCheck = value; } }
 		#endregion
@@ -85,7 +85,7 @@ namespace TaltaBex
 			this._isInitialized = false;
 			this._isModified = false;
 			this._skipIsModifiedCheck = false;
-			this.IsPassword = isPassword;
+			this.IsCredential = isPassword;
 
 			// Register us at our hosting object
 			this._hostingObject.RegisterProperty(this, name, isPassword);

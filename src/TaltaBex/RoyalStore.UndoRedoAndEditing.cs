@@ -54,17 +54,17 @@ namespace TaltaBex
             CurrentUser.PasswordHash = passwordHash;
         }
 
-        public List<T> GetRoyalObjects<T>() where T : RoyalBase
+        public List<T> GetRoyalObject<T>() where T : RoyalBase
         {
             List<T> returnObjects = new List<T>();
             foreach (DallaRex doc in DallaRexs)
             {
-                returnObjects.AddRange(doc.GetRoyalObjects<T>());
+                returnObjects.AddRange(doc.GetRoyalObject<T>());
             }
             return returnObjects;
         }
 
-        public List<RoyalBase> GetChildObjects(Guid royalObjectID)
+        public List<RoyalBase> GetAllChildObjects(Guid royalObjectID)
         {
             RoyalBase rootObject = GetObjectByID(royalObjectID);
             if (rootObject is RoyalFolder) return ((RoyalFolder)rootObject).GetChildren(false);

@@ -262,9 +262,9 @@ namespace TaltaBex.Tests
             Assert.Same(ssh, store.GetObjectByName("shell"));
             Assert.Equal(new HashSet<RoyalBase> { rds, web }, store.GetObjectsByName("host").ToHashSet());
             Assert.Equal(3, store.GetObjectList<RoyalConnection>(ObjectScopes.ExcludeTrashcan, ObjectSpecialUsages.None, doc).Count);
-            Assert.Equal(2, store.GetRoyalObjects<RoyalCredential>().Count);
-            Assert.Equal(new List<RoyalBase> { web, ssh }, store.GetChildObjects(sub.ID));
-            Assert.Empty(store.GetChildObjects(rds.ID));
+            Assert.Equal(2, store.GetRoyalObject<RoyalCredential>().Count);
+            Assert.Equal(new List<RoyalBase> { web, ssh }, store.GetAllChildObjects(sub.ID));
+            Assert.Empty(store.GetAllChildObjects(rds.ID));
             Assert.Equal(new List<RoyalCredential> { credential }, store.GetDocumentObjectList<RoyalCredential>(doc));
             Assert.Equal(new List<RoyalCredential> { credential }, store.GetDocumentObjectList<RoyalCredential>());
             Assert.Equal(new List<RoyalCredential> { credential }, store.GetSelectedDocumentCredentialList());
@@ -312,7 +312,7 @@ namespace TaltaBex.Tests
             Assert.Single(store.GetObjectsByName("gone", ObjectScopes.IncludeTrashcan));
             Assert.Empty(store.GetObjectList<RoyalRDSConnection>(ObjectScopes.ExcludeTrashcan));
             Assert.Single(store.GetObjectList<RoyalRDSConnection>());
-            Assert.Empty(store.GetRoyalObjects<RoyalRDSConnection>());
+            Assert.Empty(store.GetRoyalObject<RoyalRDSConnection>());
             Assert.Equal(0, store.GetConnectionCount());
             Assert.Empty(store.GetSelectedDocumentCredentialList());
             Assert.Equal(0, store.GetCredentialCount());

@@ -116,14 +116,14 @@ namespace TaltaBex.Utils
         public static string FindDuplicateName(this string name, RoyalFolder folder)
         {
             // This first check looks only at direct children, while the later checks search
-            // objects through GetRoyalObjects.
+            // objects through GetRoyalObject.
             if (folder.GetChildren(false, ObjectScopes.ExcludeTrashcan).Where(c => c.Name == name).Count() == 0)
                 return name;
 
             if (!name.Contains(" - Duplicate ") && !name.EndsWith(" - Duplicate"))
             {
                 string DupName = string.Format("{0} - Duplicate", name);
-                if (folder.GetRoyalObjects<RoyalBase>(ObjectScopes.ExcludeTrashcan).Where(n => n.Name == DupName).Count() > 0)
+                if (folder.GetRoyalObject<RoyalBase>(ObjectScopes.ExcludeTrashcan).Where(n => n.Name == DupName).Count() > 0)
                     return FindDuplicateName(string.Format("{0} {1}", DupName, 2), folder);
                 else
                     return DupName;
@@ -144,7 +144,7 @@ namespace TaltaBex.Utils
                         {
                             split[split.Length - 1] = suffixValue.ToString();
                             string NewName = string.Join(" ", split);
-                            while (folder.GetRoyalObjects<RoyalBase>(ObjectScopes.ExcludeTrashcan).Where(n => n.Name == NewName).Count() > 0)
+                            while (folder.GetRoyalObject<RoyalBase>(ObjectScopes.ExcludeTrashcan).Where(n => n.Name == NewName).Count() > 0)
                             {
                                 suffixValue++;
                                 split[split.Length - 1] = suffixValue.ToString();
