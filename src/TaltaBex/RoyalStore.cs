@@ -138,10 +138,10 @@ namespace TaltaBex
 
                 #region find baked-in id duplications and disjoin them
                 // Find the document ID and fix if there is a potential conflict.
-                IEnumerable<ObjectCreateInfo> roObjectList = from RoyalObjectList in documentKeyValuePairList.AsEnumerable()
-                                                             where RoyalObjectList.Key == "RoyalObjectType"
-                                                             && RoyalObjectList.Value == "DallaRex"
-                                                             select new ObjectCreateInfo { ObjectID = RoyalObjectList.ObjectID, ObjectType = RoyalObjectList.Value };
+                IEnumerable<ObjectCreateInfo> roObjectList = from kvp in documentKeyValuePairList.AsEnumerable()
+                                                             where kvp.Key == "RoyalObjectType"
+                                                             && kvp.Value == "DallaRex"
+                                                             select new ObjectCreateInfo { ObjectID = kvp.ObjectID, ObjectType = kvp.Value };
 
 
                 List<string> objectIdsToSkip = new List<string>();
@@ -250,7 +250,7 @@ namespace TaltaBex
                 documentKeyValuePairList = documentKeyValuePairList.OrderBy(c => c.Key).ToList<DocumentKeyValuePair>();
                 // ToArray runs this filter at once. The filter also sets documentChangedInternally
                 // when a skipped object is met, so that side effect happens here and not later.
-                var keyValuePairs = documentKeyValuePairList.Where(c =>
+                var objectTypePairs = documentKeyValuePairList.Where(c =>
                 {
                     if (c.Key == "RoyalObjectType")
                     {
@@ -266,7 +266,7 @@ namespace TaltaBex
                 }).ToArray();
 
                 //only process keyvaluepairs that we are to load
-                int objectCount = keyValuePairs.Length;
+                int objectCount = objectTypePairs.Length;
                 int currObjectCount = 0;
                 // This groups the remaining pairs by object id so each object's properties can be
                 // found without scanning the whole list again. Skipped ids get no entry.
@@ -284,11 +284,11 @@ namespace TaltaBex
                 }                
                 RoyalEventArgs eaProgress = new RoyalEventArgs(null);
 
-                foreach (var keyValueAssingments in keyValuePairs)
+                foreach (var kvp in objectTypePairs)
                 {
                     currObjectCount++;
-                    objectType = keyValueAssingments.Value;
-                    objectId = keyValueAssingments.ObjectID;
+                    objectType = kvp.Value;
+                    objectId = kvp.ObjectID;
 
                     #region Create new object depending on object type
 
@@ -585,10 +585,10 @@ namespace TaltaBex
 
                 #region Checks
 
-                IEnumerable<ObjectCreateInfo> roObjectList = from RoyalObjectList in documentKeyValuePairList.AsEnumerable()
-                                                             where RoyalObjectList.Key == "RoyalObjectType"
-                                                             && RoyalObjectList.Value == "DallaRex"
-                                                             select new ObjectCreateInfo { ObjectID = RoyalObjectList.ObjectID, ObjectType = RoyalObjectList.Value };
+                IEnumerable<ObjectCreateInfo> roObjectList = from kvp in documentKeyValuePairList.AsEnumerable()
+                                                             where kvp.Key == "RoyalObjectType"
+                                                             && kvp.Value == "DallaRex"
+                                                             select new ObjectCreateInfo { ObjectID = kvp.ObjectID, ObjectType = kvp.Value };
 
                 // Merging is allowed only when the file's document id matches the open document.
                 // Otherwise nothing is changed and an exception is thrown.
@@ -603,22 +603,22 @@ namespace TaltaBex
                 #endregion
                 #region The Merge
                 RoyalBase loadedObject = null;
-                IEnumerable<ObjectCreateInfo> objectsToMerge = from RoyalObjectList in documentKeyValuePairList.AsEnumerable()
-                                                        where RoyalObjectList.Key == "RoyalObjectType"
-                                                        select new ObjectCreateInfo { ObjectID = RoyalObjectList.ObjectID, ObjectType = RoyalObjectList.Value };
+                IEnumerable<ObjectCreateInfo> objectsToMerge = from kvp in documentKeyValuePairList.AsEnumerable()
+                                                        where kvp.Key == "RoyalObjectType"
+                                                        select new ObjectCreateInfo { ObjectID = kvp.ObjectID, ObjectType = kvp.Value };
 
                 int objectCount = objectsToMerge.Count();
                 int currObjectCount = 0;
                 Dictionary<string, List<DocumentKeyValuePair>> dcKeyValuePairs = new Dictionary<string, List<DocumentKeyValuePair>>();
                 foreach (DocumentKeyValuePair dc in documentKeyValuePairList)
                 {
-                    List<DocumentKeyValuePair> keyValuePair = null;
-                    if (!dcKeyValuePairs.TryGetValue(dc.ObjectID, out keyValuePair))
+                    List<DocumentKeyValuePair> objectPairs = null;
+                    if (!dcKeyValuePairs.TryGetValue(dc.ObjectID, out objectPairs))
                     {
-                        keyValuePair = new List<DocumentKeyValuePair>();
-                        dcKeyValuePairs.Add(dc.ObjectID, keyValuePair);
+                        objectPairs = new List<DocumentKeyValuePair>();
+                        dcKeyValuePairs.Add(dc.ObjectID, objectPairs);
                     }
-                    keyValuePair.Add(dc);
+                    objectPairs.Add(dc);
                 }
                 RoyalEventArgs ea = new RoyalEventArgs(null);
 
@@ -631,15 +631,15 @@ namespace TaltaBex
                         loadedObject = CreateNewRoyalObjectByName(objectToMerge.ObjectType);
 
 
-                    List<DocumentKeyValuePair> keyValuePair = null;
-                    if (dcKeyValuePairs.TryGetValue(objectToMerge.ObjectID, out keyValuePair))
+                    List<DocumentKeyValuePair> objectPairs = null;
+                    if (dcKeyValuePairs.TryGetValue(objectToMerge.ObjectID, out objectPairs))
                     {
-                        foreach (DocumentKeyValuePair keyValuePairTemp in keyValuePair)
+                        foreach (DocumentKeyValuePair kvp in objectPairs)
                         {
-                            if (loadedObject.KeyValueStoreContainsKey(keyValuePairTemp.Key))
-                                loadedObject.KeyValueStoreSet(keyValuePairTemp.Key, keyValuePairTemp.Value);
+                            if (loadedObject.KeyValueStoreContainsKey(kvp.Key))
+                                loadedObject.KeyValueStoreSet(kvp.Key, kvp.Value);
                             else
-                                loadedObject.KeyValueStoreAdd(keyValuePairTemp.Key, keyValuePairTemp.Value);
+                                loadedObject.KeyValueStoreAdd(kvp.Key, kvp.Value);
                         }
 
                         loadedObject.ReInitializeAllProperties();
