@@ -124,9 +124,9 @@ namespace TaltaBex
         {
             get 
             {
-                RoyalConnection SC = _royalObject as RoyalConnection;
-                if (SC == null) return string.Empty;
-                return SC.URI;
+                RoyalConnection connection = _royalObject as RoyalConnection;
+                if (connection == null) return string.Empty;
+                return connection.URI;
             }
         }
         /// <summary>
@@ -136,10 +136,10 @@ namespace TaltaBex
         {
             get
             {
-                RoyalRDSConnection SC = _royalObject as RoyalRDSConnection;
-                if (SC == null)
+                RoyalRDSConnection rdsConnection = _royalObject as RoyalRDSConnection;
+                if (rdsConnection == null)
                     return string.Empty;
-                return SC.RDPPort.ToString();
+                return rdsConnection.RDPPort.ToString();
             }
         }
     }

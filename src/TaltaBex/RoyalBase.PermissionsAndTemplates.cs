@@ -149,7 +149,7 @@ namespace TaltaBex
 
 
         /// <summary>
-        /// convert all properties of a royBase derived object into Key Valye pairs and save them to an datatble for sqlite
+        /// convert all properties of a RoyalBase derived object into key value pairs and save them as rows of a DataTable
         /// </summary>
         /// <param name="dt"></param>
         public virtual void Save(DataTable dt)
@@ -196,7 +196,7 @@ namespace TaltaBex
             // new document always needed!
             _dallaRex = null;
 
-            // return new object
+            // return the same object under its new ID
             return this;
         }
 

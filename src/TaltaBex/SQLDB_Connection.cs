@@ -195,16 +195,16 @@ namespace TaltaBex
 
             if (typeof(T) == typeof(System.Data.DataSet))
             {
-                SqlDataAdapter dap = new SqlDataAdapter(cmd);
+                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
                 // A null returnedData makes the "as" result null, and Fill then fails.
                 System.Data.DataSet tempDataSet = returnedData as System.Data.DataSet;
-                dap.Fill(tempDataSet);
+                adapter.Fill(tempDataSet);
             }
             else if (typeof(T) == typeof(System.Data.DataTable))
             {
-                SqlDataAdapter dap = new SqlDataAdapter(cmd);
+                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
                 System.Data.DataTable tempDataTable = returnedData as System.Data.DataTable;
-                dap.Fill(tempDataTable);
+                adapter.Fill(tempDataTable);
             }
             else
             {
