@@ -650,7 +650,7 @@ namespace TaltaBex
         /// <summary>
         /// Sort folder contents by sort index. You can get the sort index trough the Argument.
         /// It has a feature list where each sort index has a direction. The first entry is the primary sort order.
-        /// A negative number represents a descending property sort
+        /// SortDirection.Descending gives a descending property sort
         /// </summary>
         public void Sort(RoyalStore.SortArgument sortArgument)
         {
